@@ -1,0 +1,1107 @@
+using System.Collections;
+using UnityEngine;
+
+public class WieldedWeapon : MonoBehaviour
+{
+  private bool CanHitHero = true;
+
+  private bool CanHitHero2 = true;
+
+  private bool CanHitEnemies = true;
+
+  private int AngVelDirectionMultiplier = -1;
+
+  private Transform T;
+
+  private Properties PropertiesScript;
+
+  private WeaponAudioController WeaponAudioScript;
+
+  private LauncherHandler LauncherHandlerScript;
+
+  private bool IsActive;
+
+  private float AngularVelocityMax;
+
+  private float RotationForce;
+
+  private float PushForce;
+
+  private float DamageMultiplier;
+
+  private float DifficultyMultiplier = 1f;
+
+  private float GemBonusMultiplier = 1f;
+
+  private float AngularVelocityMaxOriginal;
+
+  private float RotationForceOriginal;
+
+  private float PushForceOriginal;
+
+  private float DamageMultiplierOriginal;
+
+  private bool IsSwinging;
+
+  private tk2dSprite OwnSprite;
+
+  private SpringJoint2D WeaponJoint;
+
+  private Transform TrailAnchor;
+
+  private TrailRenderer Trail;
+
+  private float TrailTime;
+
+  private ParticleSystem WeaponParticles;
+
+  private ParticleSystem[] SmokeParticleSystems;
+
+  private int SmokeParticleSystemsIndex;
+
+  private ParticleSystem[] ExplosionParticleSystems;
+
+  private int ExplosionParticleSystemsIndex;
+
+  private ParticleSystem[] ElectrixplosionParticleSystems;
+
+  private int ElectrixplosionParticleSystemsIndex;
+
+  private ParticleSystem[] SparkParticleSystems;
+
+  private int SparkParticleSystemsIndex;
+
+  private ParticleSystem[] ShatterParticleSystems;
+
+  private int ShatterParticleSystemsIndex;
+
+  private ParticleSystem[] PowerUpParticleSystems;
+
+  private int PowerUpParticleSystemsIndex;
+
+  private bool GemBonusActive;
+
+  private bool SkullBonusActive;
+
+  private GameObject GemBonusAnimObject;
+
+  private float SkullBonusMultiplier = 1.2f;
+
+  public GameObject SkullPowerShine;
+
+  private int SkullsActivatingPowerAmount;
+
+  private bool CheckingIfStuck;
+
+  private bool AlwaysUseSkullPower;
+
+  private bool HeroFaceGetHitActive;
+
+  private float ComboLatestHitTime;
+
+  private float ComboHitsCounter;
+
+  private float ComboWithinSeconds = 0.35f;
+
+  private int WeaponUpgradeLevel = 1;
+
+  private bool AddedPushForceActive = true;
+
+  private bool IsBossWeapon;
+
+  private Color ElectricityBonusColor = new Color(1f, 1f, 1f);
+
+  private float WielderScale = 1f;
+
+  private void Awake()
+  {
+    T = base.transform;
+    if ((bool)T.parent.GetComponent<Enemy>() && T.parent.GetComponent<Enemy>().GetIsBoss())
+    {
+      IsBossWeapon = true;
+    }
+  }
+
+  private void Start()
+  {
+    SetStartVars();
+  }
+
+  private void FixedUpdate()
+  {
+    if (!IsActive || !IsSwinging)
+    {
+      return;
+    }
+    if (GetComponent<Rigidbody2D>().angularVelocity <= AngularVelocityMax && GetComponent<Rigidbody2D>().angularVelocity >= 0f - AngularVelocityMax)
+    {
+      GetComponent<Rigidbody2D>().AddTorque(RotationForce * (float)AngVelDirectionMultiplier);
+      if (!CheckingIfStuck && base.gameObject.layer == LayerMask.NameToLayer("EnemyWeapon"))
+      {
+        StartCoroutine(CheckIfStuck());
+      }
+    }
+  }
+
+  private void OnEnable()
+  {
+    Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Hero"), LayerMask.NameToLayer("HeroWeapon"));
+    Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Hero2"), LayerMask.NameToLayer("Hero2Weapon"));
+    WielderScale = base.transform.parent.localScale.x;
+    T.GetComponent<MeshRenderer>().enabled = false;
+    T.GetComponent<MeshRenderer>().enabled = true;
+  }
+
+  private IEnumerator RageFaceForAWhile()
+  {
+    Hero HeroScript = T.parent.gameObject.GetComponent<Hero>();
+    HeroScript.SetHeadSpriteToGetHit(true);
+    HeroFaceGetHitActive = true;
+    float StartTime = Time.time;
+    float SecondsActive = Random.Range(1.5f, 3f);
+    while (Time.time < StartTime + SecondsActive)
+    {
+      yield return null;
+    }
+    CheckingIfStuck = false;
+    HeroScript.SetHeadSpriteToGetHit(false);
+    HeroFaceGetHitActive = false;
+  }
+
+  public void SetAlwaysUseSkullPower(bool alwaysUse)
+  {
+    AlwaysUseSkullPower = alwaysUse;
+  }
+
+  public void SetWielderScale(float scale)
+  {
+    WielderScale = scale;
+  }
+
+  private IEnumerator CheckIfStuck()
+  {
+    CheckingIfStuck = true;
+    float StartTime = Time.time;
+    float RotZ = T.localRotation.eulerAngles.z;
+    float AngleLimit = 15f;
+    while (Time.time < StartTime + 2f && T.localRotation.eulerAngles.z <= RotZ + AngleLimit && T.localRotation.eulerAngles.z >= RotZ - AngleLimit)
+    {
+      yield return null;
+    }
+    if (Time.time > StartTime + 2f)
+    {
+      T.parent.GetComponent<Enemy>().ForceDirectionAwayFormTarget();
+    }
+    CheckingIfStuck = false;
+  }
+
+  public void SetSkullBonusMultiplier(float skullBonusMultiplier)
+  {
+    if (!IsBossWeapon)
+    {
+      SetAngularVelocityMax(AngularVelocityMaxOriginal * skullBonusMultiplier);
+      SetDamageMultiplier(DamageMultiplierOriginal * skullBonusMultiplier);
+      SetPushForce(PushForceOriginal * skullBonusMultiplier);
+      SetRotationForce(RotationForceOriginal * skullBonusMultiplier);
+      if ((double)skullBonusMultiplier > 1.0)
+      {
+        SkullBonusActive = true;
+      }
+      else
+      {
+        SkullBonusActive = false;
+      }
+    }
+  }
+
+  public void ChangeWeaponSprite()
+  {
+    string text = string.Empty;
+    if (WeaponUpgradeLevel == 2)
+    {
+      text = "+";
+    }
+    else if (WeaponUpgradeLevel == 3)
+    {
+      text = "++";
+    }
+    if (T.name == "Axe")
+    {
+      GetComponent<tk2dSprite>().SetSprite("axe" + text);
+    }
+    else if (T.name == "BroadSword")
+    {
+      GetComponent<tk2dSprite>().SetSprite("broadsword" + text);
+    }
+    else if (T.name == "Scimitar")
+    {
+      GetComponent<tk2dSprite>().SetSprite("scimitar" + text);
+    }
+    else if (T.name == "TwinBlade")
+    {
+      GetComponent<tk2dSprite>().SetSprite("twinblade" + text);
+    }
+  }
+
+  public void SetGemBonusMultiplier(float gemBonusMultiplier)
+  {
+    if (!IsBossWeapon)
+    {
+      SetAngularVelocityMax(AngularVelocityMaxOriginal * gemBonusMultiplier);
+      SetDamageMultiplier(DamageMultiplierOriginal * gemBonusMultiplier);
+      SetRotationForce(RotationForceOriginal * gemBonusMultiplier);
+      if ((double)gemBonusMultiplier > 1.0)
+      {
+        SetPushForce(PushForceOriginal * gemBonusMultiplier + 10f);
+        StartCoroutine(EmitPowerUpParticles(T.position, 0.5f));
+        StartCoroutine(EmitElectrixplosionParticles(T.position, 2f, 0.3f));
+        StartCoroutine(EmitSmokeParticles(T.position, 1f, default(Color), 0.3f));
+        WeaponAudioScript.PlayShockSound();
+      }
+      else
+      {
+        SetPushForce(PushForceOriginal * gemBonusMultiplier);
+      }
+      if ((double)DamageMultiplier > (double)DamageMultiplierOriginal)
+      {
+        GemBonusActive = true;
+        WeaponAudioScript.StartLoopingElectricitySound();
+      }
+      else
+      {
+        GemBonusActive = false;
+        WeaponAudioScript.StopLoopingElectricitySound();
+      }
+    }
+  }
+
+  public void SetAngularVelocityMax(float VelMax)
+  {
+    AngularVelocityMax = VelMax;
+    if (WielderScale < 1f)
+    {
+      AngularVelocityMax *= WielderScale;
+    }
+  }
+
+  public void SetRotationForce(float RotForce)
+  {
+    RotationForce = RotForce;
+    if (WielderScale < 1f)
+    {
+      RotationForce *= WielderScale;
+    }
+  }
+
+  public void SetPushForce(float Force)
+  {
+    PushForce = Force;
+  }
+
+  public void SetDamageMultiplier(float DmgMultiplier)
+  {
+    if (base.gameObject.layer == LayerMask.NameToLayer("EnemyWeapon"))
+    {
+      Enemy component = T.parent.GetComponent<Enemy>();
+      DamageMultiplier = DmgMultiplier * component.GetScaleMultiplier();
+    }
+    else if (GameMaster.GM.GetGameMode() == "2p")
+    {
+      DamageMultiplier = DmgMultiplier;
+    }
+    else
+    {
+      DamageMultiplier = DmgMultiplier;
+    }
+  }
+
+  public int GetAngVelDirectionMultiplier()
+  {
+    return AngVelDirectionMultiplier;
+  }
+
+  public void ActivateElectricity()
+  {
+    GemBonusAnimObject.SetActive(true);
+    tk2dSprite component = base.gameObject.GetComponent<tk2dSprite>();
+    component.color = ElectricityBonusColor;
+  }
+
+  public void DeactivateElectricity()
+  {
+    GemBonusAnimObject.SetActive(false);
+    base.gameObject.GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f);
+  }
+
+  public void ActivateSkullPower()
+  {
+    SkullPowerShine.SetActive(true);
+    SetSkullBonusMultiplier(SkullBonusMultiplier);
+  }
+
+  public void DeactivateSkullPower()
+  {
+    if ((bool)SkullPowerShine && !AlwaysUseSkullPower)
+    {
+      SkullPowerShine.SetActive(false);
+      SetSkullBonusMultiplier(1f);
+    }
+  }
+
+  private void SetStartVars()
+  {
+    if (T.parent.tag == "Player")
+    {
+      CanHitHero = false;
+      CanHitEnemies = true;
+      if (GameMaster.GM.GetGameMode() != "vs")
+      {
+        CanHitHero2 = false;
+      }
+      else if (GameMaster.GM.GetOnlyDieByFallingOff())
+      {
+        CanHitHero2 = false;
+      }
+      GemBonusAnimObject = T.FindChild("ElectricityParent").gameObject;
+      DeactivateElectricity();
+    }
+    else if (T.parent.tag == "Player2")
+    {
+      CanHitHero2 = false;
+      CanHitEnemies = true;
+      if (GameMaster.GM.GetGameMode() != "vs")
+      {
+        CanHitHero = false;
+      }
+      else if (GameMaster.GM.GetOnlyDieByFallingOff())
+      {
+        CanHitHero = false;
+      }
+      GemBonusAnimObject = T.FindChild("ElectricityParent").gameObject;
+      DeactivateElectricity();
+      AngVelDirectionMultiplier = -AngVelDirectionMultiplier;
+    }
+    else if (T.parent.tag == "Enemy")
+    {
+      CanHitHero = true;
+      CanHitEnemies = false;
+      CanHitHero2 = true;
+      if (T.parent.GetComponent<Enemy>().GetIsBoss())
+      {
+        DifficultyMultiplier = T.parent.GetComponent<Enemy>().GetBossDifficultyMultiplier();
+      }
+      else
+      {
+        DifficultyMultiplier = T.parent.GetComponent<Enemy>().GetDifficultyMultiplier();
+      }
+      DeactivateSkullPower();
+    }
+    if (T.parent.tag == "Player" || T.parent.tag == "Player2")
+    {
+      WeaponUpgradeLevel = LevelArraysInfo.LAI.GetWeaponUpgradeLevelByName(T.name);
+      if (WeaponUpgradeLevel == 1)
+      {
+        DifficultyMultiplier = 0.95f;
+      }
+      else if (WeaponUpgradeLevel == 2)
+      {
+        DifficultyMultiplier = 1f;
+      }
+      else if (WeaponUpgradeLevel == 3)
+      {
+        DifficultyMultiplier = 1.05f;
+      }
+      ChangeWeaponSprite();
+    }
+    OwnSprite = GetComponent<tk2dSprite>();
+    PropertiesScript = Camera.main.GetComponent<Properties>();
+    if ((double)T.parent.localScale.x < 1.0)
+    {
+      PropertiesScript.SetWeaponProperties(T.name, T.parent.name, this, DifficultyMultiplier, 0.7f);
+    }
+    else
+    {
+      PropertiesScript.SetWeaponProperties(T.name, T.parent.name, this, DifficultyMultiplier, 1f);
+    }
+    AngularVelocityMaxOriginal = AngularVelocityMax;
+    DamageMultiplierOriginal = DamageMultiplier;
+    PushForceOriginal = PushForce;
+    RotationForceOriginal = RotationForce;
+    GetComponent<Rigidbody2D>().gravityScale = 0f;
+    RotationForce += RotationForce * GetComponent<Rigidbody2D>().gravityScale / 2f;
+    RotationForceOriginal = RotationForce;
+    GetComponent<Rigidbody2D>().collisionDetectionMode = CollisionDetectionMode2D.Continuous;
+    WeaponJoint = GetComponent<SpringJoint2D>();
+    WeaponJoint.connectedBody = T.parent.GetComponent<Rigidbody2D>();
+    TrailAnchor = T.FindChild("TrailAnchor");
+    Trail = TrailAnchor.GetComponent<TrailRenderer>();
+    TrailTime = Trail.time;
+    Trail.sortingLayerName = "Background";
+    Trail.sortingOrder = 2;
+    if (GameMaster.GM.GetLowPerformanceSettingsOn())
+    {
+      Trail.enabled = false;
+    }
+    GameObject gameObject = GameObject.Find("SmokeParticlesParent");
+    SmokeParticleSystems = new ParticleSystem[gameObject.transform.childCount];
+    ParticleSystem[] componentsInChildren = gameObject.GetComponentsInChildren<ParticleSystem>();
+    foreach (ParticleSystem particleSystem in componentsInChildren)
+    {
+      SmokeParticleSystems[SmokeParticleSystemsIndex] = particleSystem;
+      particleSystem.enableEmission = false;
+      SmokeParticleSystemsIndex++;
+    }
+    SmokeParticleSystemsIndex = 0;
+    GameObject gameObject2 = GameObject.Find("ExplosionParticlesParent");
+    ExplosionParticleSystems = new ParticleSystem[gameObject2.transform.childCount];
+    ParticleSystem[] componentsInChildren2 = gameObject2.GetComponentsInChildren<ParticleSystem>();
+    foreach (ParticleSystem particleSystem2 in componentsInChildren2)
+    {
+      ExplosionParticleSystems[ExplosionParticleSystemsIndex] = particleSystem2;
+      particleSystem2.enableEmission = false;
+      ExplosionParticleSystemsIndex++;
+    }
+    ExplosionParticleSystemsIndex = 0;
+    GameObject gameObject3 = GameObject.Find("ElectrixplosionParticlesParent");
+    ElectrixplosionParticleSystems = new ParticleSystem[gameObject3.transform.childCount];
+    ParticleSystem[] componentsInChildren3 = gameObject3.GetComponentsInChildren<ParticleSystem>();
+    foreach (ParticleSystem particleSystem3 in componentsInChildren3)
+    {
+      ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex] = particleSystem3;
+      particleSystem3.enableEmission = false;
+      ElectrixplosionParticleSystemsIndex++;
+    }
+    ElectrixplosionParticleSystemsIndex = 0;
+    GameObject gameObject4 = GameObject.Find("SparkParticlesParent");
+    SparkParticleSystems = new ParticleSystem[gameObject4.transform.childCount];
+    ParticleSystem[] componentsInChildren4 = gameObject4.GetComponentsInChildren<ParticleSystem>();
+    foreach (ParticleSystem particleSystem4 in componentsInChildren4)
+    {
+      SparkParticleSystems[SparkParticleSystemsIndex] = particleSystem4;
+      particleSystem4.enableEmission = false;
+      SparkParticleSystemsIndex++;
+    }
+    SparkParticleSystemsIndex = 0;
+    GameObject gameObject5 = GameObject.Find("ShatterParticlesParent");
+    ShatterParticleSystems = new ParticleSystem[gameObject5.transform.childCount];
+    ParticleSystem[] componentsInChildren5 = gameObject5.GetComponentsInChildren<ParticleSystem>();
+    foreach (ParticleSystem particleSystem5 in componentsInChildren5)
+    {
+      ShatterParticleSystems[ShatterParticleSystemsIndex] = particleSystem5;
+      particleSystem5.enableEmission = false;
+      ShatterParticleSystemsIndex++;
+    }
+    ShatterParticleSystemsIndex = 0;
+    GameObject gameObject6 = GameObject.Find("PowerUpParticlesParent");
+    PowerUpParticleSystems = new ParticleSystem[gameObject6.transform.childCount];
+    ParticleSystem[] componentsInChildren6 = gameObject6.GetComponentsInChildren<ParticleSystem>();
+    foreach (ParticleSystem particleSystem6 in componentsInChildren6)
+    {
+      PowerUpParticleSystems[PowerUpParticleSystemsIndex] = particleSystem6;
+      particleSystem6.enableEmission = false;
+      PowerUpParticleSystemsIndex++;
+    }
+    PowerUpParticleSystemsIndex = 0;
+    WeaponAudioScript = T.parent.GetComponentInChildren<WeaponAudioController>();
+    LauncherHandlerScript = GameObject.Find("LauncherHandler").GetComponent<LauncherHandler>();
+  }
+
+  public void Activate()
+  {
+    IsActive = true;
+    GetComponent<Collider2D>().enabled = true;
+  }
+
+  public void Deactivate()
+  {
+    IsActive = false;
+    GetComponent<Collider2D>().enabled = false;
+  }
+
+  public void ActivateWeaponTrail()
+  {
+    TrailRenderer[] componentsInChildren = T.GetComponentsInChildren<TrailRenderer>();
+    foreach (TrailRenderer trailRenderer in componentsInChildren)
+    {
+      trailRenderer.time = TrailTime;
+      trailRenderer.enabled = true;
+    }
+  }
+
+  public void DeactivateWeaponTrail()
+  {
+    TrailRenderer[] componentsInChildren = T.GetComponentsInChildren<TrailRenderer>();
+    foreach (TrailRenderer trailRenderer in componentsInChildren)
+    {
+      trailRenderer.time = 0f;
+      trailRenderer.enabled = false;
+    }
+  }
+
+  public float GetRotationForce()
+  {
+    return RotationForce;
+  }
+
+  public void ChangeSwingDirection()
+  {
+    AngVelDirectionMultiplier = -AngVelDirectionMultiplier;
+    T.localScale = new Vector3(0f - T.localScale.x, T.localScale.y, T.localScale.z);
+    if ((bool)TrailAnchor)
+    {
+      TrailAnchor.localScale = new Vector3(0f - TrailAnchor.localScale.x, TrailAnchor.localScale.y, TrailAnchor.localScale.z);
+    }
+    if (T.parent.tag == "Player" || T.parent.tag == "Player2")
+    {
+      if ((bool)WeaponAudioScript)
+      {
+        WeaponAudioScript.PlayStartSwinging();
+      }
+    }
+  }
+
+  public void SwingDirectionRight()
+  {
+    if (AngVelDirectionMultiplier > 0)
+    {
+      ChangeSwingDirection();
+    }
+  }
+
+  public void SwingDirectionLeft()
+  {
+    if (AngVelDirectionMultiplier < 0)
+    {
+      ChangeSwingDirection();
+    }
+  }
+
+  public void ResetWeapon()
+  {
+    AngVelDirectionMultiplier = Mathf.Abs(AngVelDirectionMultiplier) * -1;
+    T.localScale = new Vector3(Mathf.Abs(T.localScale.x), T.localScale.y, T.localScale.z);
+    if ((bool)TrailAnchor)
+    {
+      TrailAnchor.localScale = new Vector3(Mathf.Abs(TrailAnchor.localScale.x), TrailAnchor.localScale.y, TrailAnchor.localScale.z);
+    }
+  }
+
+  public void StartSwinging()
+  {
+    IsSwinging = true;
+  }
+
+  private IEnumerator StopSwingingForAWhile(float timeMultiplier = 1f)
+  {
+    IsSwinging = false;
+    float StartTime = Time.time;
+    while (Time.time < StartTime + 0.15f * timeMultiplier)
+    {
+      yield return null;
+    }
+    StartSwinging();
+  }
+
+  public void StopSwinging()
+  {
+    IsSwinging = false;
+    GetComponent<Rigidbody2D>().angularVelocity = 0f;
+    if (T.parent.tag == "Player" || T.parent.tag == "Player2")
+    {
+      WeaponAudioScript.PlayChangeDirection();
+    }
+  }
+
+  public bool GetIsSwinging()
+  {
+    return IsSwinging;
+  }
+
+  private void SetHitParticleSystems(float effectScale, Vector2 pointOfContact, bool forceFireEffect = false)
+  {
+    if (GemBonusActive)
+    {
+      WeaponAudioScript.PlayShockSound();
+      StartCoroutine(EmitSmokeParticles(pointOfContact, effectScale, default(Color), 0.3f));
+      StartCoroutine(EmitElectrixplosionParticles(pointOfContact, effectScale));
+    }
+    else if (SkullBonusActive || forceFireEffect)
+    {
+      WeaponAudioScript.PlayShockSound();
+      StartCoroutine(EmitSmokeParticles(pointOfContact, effectScale, default(Color), 0.3f));
+      StartCoroutine(EmitExplosionParticles(pointOfContact, effectScale));
+    }
+    else
+    {
+      StartCoroutine(EmitSparkParticles(pointOfContact, effectScale));
+      StartCoroutine(EmitSmokeParticles(pointOfContact, effectScale, default(Color), 0.3f));
+    }
+  }
+
+  private IEnumerator EmitSmokeParticles(Vector2 pointOfContact, float multiplier = 1f, Color particleColor = default(Color), float seconds = 0.3f)
+  {
+    SmokeParticleSystems[SmokeParticleSystemsIndex].transform.position = new Vector3(pointOfContact.x, pointOfContact.y, SmokeParticleSystems[SmokeParticleSystemsIndex].transform.position.z);
+    SmokeParticleSystems[SmokeParticleSystemsIndex].startColor = new Color(0.7f, 0.7f, 0.7f);
+    SmokeParticleSystems[SmokeParticleSystemsIndex].gravityModifier = -3f;
+    SmokeParticleSystems[SmokeParticleSystemsIndex].startSize = multiplier * 0.8f;
+    SmokeParticleSystems[SmokeParticleSystemsIndex].enableEmission = true;
+    if (!SmokeParticleSystems[SmokeParticleSystemsIndex].isPlaying)
+    {
+      SmokeParticleSystems[SmokeParticleSystemsIndex].Play();
+    }
+    float StartTime = Time.realtimeSinceStartup;
+    while (Time.realtimeSinceStartup < StartTime + seconds)
+    {
+      yield return null;
+    }
+    SmokeParticleSystems[SmokeParticleSystemsIndex].enableEmission = false;
+    if (SmokeParticleSystemsIndex >= SmokeParticleSystems.Length - 1)
+    {
+      SmokeParticleSystemsIndex = 0;
+    }
+    else
+    {
+      SmokeParticleSystemsIndex++;
+    }
+  }
+
+  private IEnumerator EmitExplosionParticles(Vector2 pointOfContact, float multiplier = 1f, float seconds = 0.3f)
+  {
+    ExplosionParticleSystems[ExplosionParticleSystemsIndex].transform.position = new Vector3(pointOfContact.x, pointOfContact.y, ExplosionParticleSystems[ExplosionParticleSystemsIndex].transform.position.z);
+    ExplosionParticleSystems[ExplosionParticleSystemsIndex].gravityModifier = 0f;
+    ExplosionParticleSystems[ExplosionParticleSystemsIndex].startSize = multiplier;
+    ExplosionParticleSystems[ExplosionParticleSystemsIndex].enableEmission = true;
+    if (!ExplosionParticleSystems[ExplosionParticleSystemsIndex].isPlaying)
+    {
+      ExplosionParticleSystems[ExplosionParticleSystemsIndex].Play();
+    }
+    float StartTime = Time.realtimeSinceStartup;
+    while (Time.realtimeSinceStartup < StartTime + seconds)
+    {
+      yield return null;
+    }
+    ExplosionParticleSystems[ExplosionParticleSystemsIndex].enableEmission = false;
+    if (ExplosionParticleSystemsIndex >= ExplosionParticleSystems.Length - 1)
+    {
+      ExplosionParticleSystemsIndex = 0;
+    }
+    else
+    {
+      ExplosionParticleSystemsIndex++;
+    }
+  }
+
+  private IEnumerator EmitElectrixplosionParticles(Vector2 pointOfContact, float multiplier = 1f, float seconds = 0.3f)
+  {
+    ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].transform.position = new Vector3(pointOfContact.x, pointOfContact.y, ExplosionParticleSystems[ExplosionParticleSystemsIndex].transform.position.z);
+    ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].gravityModifier = 0f;
+    ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].startSize = multiplier;
+    ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].enableEmission = true;
+    if (!ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].isPlaying)
+    {
+      ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].Play();
+    }
+    float StartTime = Time.realtimeSinceStartup;
+    while (Time.realtimeSinceStartup < StartTime + seconds)
+    {
+      yield return null;
+    }
+    ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].enableEmission = false;
+    if (ElectrixplosionParticleSystemsIndex >= ElectrixplosionParticleSystems.Length - 1)
+    {
+      ElectrixplosionParticleSystemsIndex = 0;
+    }
+    else
+    {
+      ElectrixplosionParticleSystemsIndex++;
+    }
+  }
+
+  private IEnumerator EmitSparkParticles(Vector2 pointOfContact, float multiplier = 1f, float seconds = 0.2f)
+  {
+    SparkParticleSystems[SparkParticleSystemsIndex].transform.position = new Vector3(pointOfContact.x, pointOfContact.y, SparkParticleSystems[SparkParticleSystemsIndex].transform.position.z);
+    SparkParticleSystems[SparkParticleSystemsIndex].gravityModifier = 0f;
+    SparkParticleSystems[SparkParticleSystemsIndex].startSize = multiplier;
+    SparkParticleSystems[SparkParticleSystemsIndex].enableEmission = true;
+    if (!SparkParticleSystems[SparkParticleSystemsIndex].isPlaying)
+    {
+      SparkParticleSystems[SparkParticleSystemsIndex].Play();
+    }
+    float StartTime = Time.realtimeSinceStartup;
+    while (Time.realtimeSinceStartup < StartTime + seconds)
+    {
+      yield return null;
+    }
+    SparkParticleSystems[SparkParticleSystemsIndex].enableEmission = false;
+    if (SparkParticleSystemsIndex >= SparkParticleSystems.Length - 1)
+    {
+      SparkParticleSystemsIndex = 0;
+    }
+    else
+    {
+      SparkParticleSystemsIndex++;
+    }
+  }
+
+  public IEnumerator EmitShatterParticles(Vector2 pointOfContact, float multiplier = 1f, float seconds = 0.3f)
+  {
+    ShatterParticleSystems[ShatterParticleSystemsIndex].transform.position = new Vector3(pointOfContact.x, pointOfContact.y, ShatterParticleSystems[ShatterParticleSystemsIndex].transform.position.z);
+    ShatterParticleSystems[ShatterParticleSystemsIndex].gravityModifier = 0f;
+    ShatterParticleSystems[ShatterParticleSystemsIndex].startSize = multiplier;
+    ShatterParticleSystems[ShatterParticleSystemsIndex].enableEmission = true;
+    if (!ShatterParticleSystems[ShatterParticleSystemsIndex].isPlaying)
+    {
+      ShatterParticleSystems[ShatterParticleSystemsIndex].Play();
+    }
+    float StartTime = Time.realtimeSinceStartup;
+    while (Time.realtimeSinceStartup < StartTime + seconds)
+    {
+      yield return null;
+    }
+    ShatterParticleSystems[ShatterParticleSystemsIndex].enableEmission = false;
+    if (ShatterParticleSystemsIndex >= ShatterParticleSystems.Length - 1)
+    {
+      ShatterParticleSystemsIndex = 0;
+    }
+    else
+    {
+      ShatterParticleSystemsIndex++;
+    }
+  }
+
+  public IEnumerator EmitPowerUpParticles(Vector2 pointOfContact, float seconds = 0.5f)
+  {
+    PowerUpParticleSystems[PowerUpParticleSystemsIndex].transform.position = new Vector3(pointOfContact.x, pointOfContact.y, PowerUpParticleSystems[PowerUpParticleSystemsIndex].transform.position.z);
+    PowerUpParticleSystems[PowerUpParticleSystemsIndex].gravityModifier = 0f;
+    PowerUpParticleSystems[PowerUpParticleSystemsIndex].enableEmission = true;
+    if (!PowerUpParticleSystems[PowerUpParticleSystemsIndex].isPlaying)
+    {
+      PowerUpParticleSystems[PowerUpParticleSystemsIndex].Play();
+    }
+    float StartTime = Time.realtimeSinceStartup;
+    while (Time.realtimeSinceStartup < StartTime + seconds)
+    {
+      yield return null;
+    }
+    PowerUpParticleSystems[PowerUpParticleSystemsIndex].enableEmission = false;
+    if (PowerUpParticleSystemsIndex >= PowerUpParticleSystems.Length - 1)
+    {
+      PowerUpParticleSystemsIndex = 0;
+    }
+    else
+    {
+      PowerUpParticleSystemsIndex++;
+    }
+  }
+
+  private IEnumerator IgnoreCollisionForSeconds(Collider2D colliderOne, Collider2D colliderTwo, float seconds = 0.1f)
+  {
+    Physics2D.IgnoreCollision(colliderOne, colliderTwo);
+    float StartTime = Time.realtimeSinceStartup;
+    while (Time.realtimeSinceStartup < StartTime + seconds)
+    {
+      yield return null;
+    }
+    Physics2D.IgnoreCollision(colliderOne, colliderTwo, false);
+  }
+
+  private void ComboChecker(Vector2 hitPosition)
+  {
+    Vector3 position = new Vector3(hitPosition.x, hitPosition.y, 0f);
+    if (Time.time <= ComboLatestHitTime + ComboWithinSeconds)
+    {
+      ComboHitsCounter += 1f;
+      if ((double)ComboHitsCounter > 2.0)
+      {
+        if (GameMaster.GM.GetGameMode() != "vs")
+        {
+          int num = Mathf.CeilToInt(25f + 25f * ComboHitsCounter);
+          ScoreUI.SUI.AddScore(num, position, true);
+          BonusMessageHandler.BMH.SendNewMessage("COMBO!\n+" + num, position);
+          WeaponAudioScript.PlayHappyYellSound();
+          if ((double)ComboHitsCounter == 3.0)
+          {
+            GameMaster.GM.AddComboHit(base.name);
+          }
+        }
+        else
+        {
+          BonusMessageHandler.BMH.SendNewMessage("COMBO!", position);
+        }
+      }
+      if ((double)ComboHitsCounter > 5.0)
+      {
+        ComboHitsCounter = 0f;
+      }
+    }
+    else
+    {
+      ComboHitsCounter = 1f;
+    }
+    ComboLatestHitTime = Time.time;
+  }
+
+  private void CheckForCriticalStrikes(float damage, Vector2 hitPosition)
+  {
+    if (Random.Range(0f, 4f) < 3f)
+    {
+      Vector3 position = new Vector3(hitPosition.x, hitPosition.y, 0f);
+      if (GameMaster.GM.GetGameMode() != "vs")
+      {
+        if ((double)damage > 60.0 + (double)DamageMultiplier * 110.0)
+        {
+          int num = 200;
+          ScoreUI.SUI.AddScore(num, position, true);
+          BonusMessageHandler.BMH.SendNewMessage("CRITICAL!!!\n+" + num, position);
+          GameMaster.GM.ShakeFXOnHit(3f);
+          WeaponAudioScript.PlayHappyYellSound();
+          GameMaster.GM.AddCriticalHit(base.name);
+        }
+      }
+      else if ((double)damage > 30.0 + (double)DamageMultiplier * 110.0)
+      {
+        BonusMessageHandler.BMH.SendNewMessage("CRITICAL!!!", position);
+        WeaponAudioScript.PlayHappyYellSound();
+      }
+    }
+  }
+
+  private void OnCollisionEnter2D(Collision2D Other)
+  {
+    float dmg = 0f;
+    float num = 1f;
+    if (Other.collider.tag == "Arrow" && (bool)Other.collider.GetComponent<Arrow>())
+    {
+      Other.collider.GetComponent<Arrow>().DestroyArrow();
+      WeaponAudioScript.PlayWeaponOnWoodSound();
+      StartCoroutine(EmitShatterParticles(Other.contacts[0].point));
+    }
+    if (Other.collider.tag == "Breakable" || Other.collider.tag == "Enemy" || Other.collider.tag == "Weapon" || Other.collider.tag == "Player" || Other.collider.tag == "Player2" || Other.collider.tag == "Head" || Other.collider.tag == "Boot")
+    {
+      dmg = GetComponent<Rigidbody2D>().velocity.sqrMagnitude;
+      if ((double)dmg < 50.0)
+      {
+        dmg = 50f;
+      }
+      else if ((double)dmg > 250.0)
+      {
+        dmg = 250f;
+      }
+      GameMaster.GM.AddDmg(T.name, dmg * DamageMultiplier);
+      num = dmg * DamageMultiplier / 16f;
+      if ((double)num < 1.5)
+      {
+        num = 1.5f;
+      }
+      else if ((double)num > 3.0)
+      {
+        num = 3f;
+      }
+    }
+    if (Other.collider.gameObject.layer == LayerMask.NameToLayer("Ground"))
+    {
+      WeaponAudioScript.PlayWeaponOnGroundSound();
+    }
+    else if (Other.collider.tag == "Breakable")
+    {
+      Breakable component = Other.gameObject.GetComponent<Breakable>();
+      if (!component.GetTakingDamage() && component.name != "Skull" && component.name != "Ball")
+      {
+        WeaponAudioScript.PlayWeaponOnWoodSound();
+        StartCoroutine(EmitShatterParticles(Other.contacts[0].point));
+      }
+      else if (component.name == "Skull" && !component.GetTakingDamage() && T.parent.tag != "Enemy")
+      {
+        SetHitParticleSystems(num, Other.contacts[0].point, true);
+        WeaponAudioScript.PlayWeaponOnWoodSound();
+      }
+      else if (component.name == "Ball" && !component.GetTakingDamage() && T.parent.tag != "Enemy")
+      {
+        SetHitParticleSystems(num, Other.contacts[0].point, true);
+        WeaponAudioScript.PlayWeaponOnWeaponSound();
+      }
+      component.TakeDamage(dmg * DamageMultiplier, dmg * PushForce / 2f, base.gameObject);
+    }
+    else if (Other.collider.tag == "Enemy" && CanHitEnemies)
+    {
+      Enemy component2 = Other.gameObject.GetComponent<Enemy>();
+      if (!component2.GetTakingDamage())
+      {
+        WeaponAudioScript.PlayWeaponOnSkeletonSound(component2.transform.localScale.x);
+        SetHitParticleSystems(num, Other.contacts[0].point);
+        ComboChecker(Other.contacts[0].point);
+        CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
+      }
+      component2.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, false, true);
+      if (GemBonusActive)
+      {
+        component2.GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(4f);
+      }
+      else
+      {
+        component2.GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(3f);
+      }
+    }
+    else if (Other.collider.tag == "Player" && CanHitHero)
+    {
+      Hero component3 = Other.gameObject.GetComponent<Hero>();
+      if (!component3.GetTakingDamage())
+      {
+        WeaponAudioScript.PlayWeaponOnHeroSound();
+        SetHitParticleSystems(num, Other.contacts[0].point);
+        if (GameMaster.GM.GetGameMode() == "vs")
+        {
+          ComboChecker(Other.contacts[0].point);
+          CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
+        }
+      }
+      component3.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, false);
+    }
+    else if (Other.collider.tag == "Player2" && CanHitHero2)
+    {
+      Hero component4 = Other.gameObject.GetComponent<Hero>();
+      if (!component4.GetTakingDamage())
+      {
+        WeaponAudioScript.PlayWeaponOnHeroSound();
+        SetHitParticleSystems(num, Other.contacts[0].point);
+        if (GameMaster.GM.GetGameMode() == "vs")
+        {
+          ComboChecker(Other.contacts[0].point);
+          CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
+        }
+      }
+      component4.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, false);
+    }
+    else if (Other.collider.tag == "PinkKnight")
+    {
+      PinkKnight component5 = Other.gameObject.GetComponent<PinkKnight>();
+      if (!component5.GetTakingDamage())
+      {
+        WeaponAudioScript.PlayWeaponOnHeroSound();
+        SetHitParticleSystems(num, Other.contacts[0].point);
+      }
+      component5.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, false);
+    }
+    else if (Other.collider.tag == "Head" || Other.collider.tag == "Boot")
+    {
+      bool isHeadHit = false;
+      if (Other.collider.tag == "Head")
+      {
+        isHeadHit = true;
+      }
+      if (Other.collider.transform.parent.tag == "PinkKnight")
+      {
+        PinkKnight component6 = Other.transform.parent.gameObject.GetComponent<PinkKnight>();
+        if (!component6.GetTakingDamage())
+        {
+          WeaponAudioScript.PlayWeaponOnHeroSound();
+          SetHitParticleSystems(num, Other.contacts[0].point);
+        }
+        component6.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, isHeadHit);
+      }
+      else if (Other.collider.transform.parent.tag == "Player" && CanHitHero)
+      {
+        Hero component7 = Other.transform.parent.gameObject.GetComponent<Hero>();
+        if (!component7.GetTakingDamage())
+        {
+          WeaponAudioScript.PlayWeaponOnHeroSound();
+          SetHitParticleSystems(num, Other.contacts[0].point);
+          if (GameMaster.GM.GetGameMode() == "vs")
+          {
+            ComboChecker(Other.contacts[0].point);
+            CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
+          }
+        }
+        component7.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, isHeadHit);
+      }
+      else if (Other.collider.transform.parent.tag == "Player2" && CanHitHero2)
+      {
+        Hero component8 = Other.transform.parent.gameObject.GetComponent<Hero>();
+        if (!component8.GetTakingDamage())
+        {
+          WeaponAudioScript.PlayWeaponOnHeroSound();
+          SetHitParticleSystems(num, Other.contacts[0].point);
+          if (GameMaster.GM.GetGameMode() == "vs")
+          {
+            ComboChecker(Other.contacts[0].point);
+            CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
+          }
+        }
+        component8.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, isHeadHit);
+      }
+      else
+      {
+        if (!(Other.collider.transform.parent.tag == "Enemy") || !CanHitEnemies)
+        {
+          return;
+        }
+        Enemy component9 = Other.transform.parent.gameObject.GetComponent<Enemy>();
+        component9.SetHasBeenHitByAPlayer();
+        if (!component9.GetTakingDamage())
+        {
+          WeaponAudioScript.PlayWeaponOnSkeletonSound(component9.transform.localScale.x);
+          SetHitParticleSystems(num, Other.contacts[0].point);
+          ComboChecker(Other.contacts[0].point);
+          CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
+          if (!component9.GetIsBoss())
+          {
+            if (GemBonusActive)
+            {
+              StartCoroutine(Other.transform.parent.GetComponent<Enemy>().GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(2f + PushForce / 100f));
+            }
+            else
+            {
+              StartCoroutine(Other.transform.parent.GetComponent<Enemy>().GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(1f + PushForce / 100f));
+            }
+          }
+        }
+        component9.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, isHeadHit, true);
+      }
+    }
+    else if (Other.collider.tag == "Weapon")
+    {
+      float num2 = 350f + PushForce * 10f;
+      if (Other.collider.transform.parent.tag == "Enemy" && CanHitEnemies)
+      {
+        WeaponAudioScript.PlayWeaponOnWeaponSound();
+        Enemy component10 = Other.collider.transform.parent.GetComponent<Enemy>();
+        component10.SetHasBeenHitByAPlayer();
+        if (!component10.GetIsBoss())
+        {
+          if (GemBonusActive)
+          {
+            StartCoroutine(component10.LowerMassForSeconds(0.55f - PushForce / 90f, 0.15f));
+            StartCoroutine(Other.transform.GetComponent<WieldedWeapon>().StopSwingingForAWhile(1.5f + PushForce / 90f));
+          }
+          else
+          {
+            StartCoroutine(component10.LowerMassForSeconds(0.6f - PushForce / 90f, 0.15f));
+            StartCoroutine(Other.transform.GetComponent<WieldedWeapon>().StopSwingingForAWhile(1.1f + PushForce / 90f));
+          }
+        }
+        else if (GemBonusActive)
+        {
+          StartCoroutine(Other.transform.GetComponent<WieldedWeapon>().StopSwingingForAWhile(PushForce / 100f));
+        }
+      }
+      else if (Other.collider.transform.parent.tag == "Player2")
+      {
+        WeaponAudioScript.PlayWeaponOnWeaponSound();
+        Other.transform.GetComponent<Rigidbody2D>().AddTorque((0f - GetComponent<Rigidbody2D>().angularVelocity) / GetComponent<Rigidbody2D>().angularVelocity * PushForce * 0.5f);
+        if (GameMaster.GM.GetGameMode() == "vs")
+        {
+          Other.transform.GetComponent<Rigidbody2D>().AddForce(GetComponent<Rigidbody2D>().velocity.normalized * GetComponent<Rigidbody2D>().velocity.sqrMagnitude * PushForce * 0.1f + GetComponent<Rigidbody2D>().velocity.normalized * num2);
+        }
+      }
+      else if (Other.collider.transform.parent.tag == "Player")
+      {
+        Other.transform.GetComponent<Rigidbody2D>().AddTorque((0f - GetComponent<Rigidbody2D>().angularVelocity) / GetComponent<Rigidbody2D>().angularVelocity * PushForce * 0.5f);
+        if (GameMaster.GM.GetGameMode() == "vs")
+        {
+          Other.transform.GetComponent<Rigidbody2D>().AddForce(GetComponent<Rigidbody2D>().velocity.normalized * GetComponent<Rigidbody2D>().velocity.sqrMagnitude * PushForce * 0.1f + GetComponent<Rigidbody2D>().velocity.normalized * num2);
+        }
+      }
+      StartCoroutine(EmitSparkParticles(Other.contacts[0].point, num));
+    }
+  }
+}
