@@ -56,7 +56,9 @@ namespace CloudKnights.Example
             else if ((verb == "hold" || verb == "release") && Enum.TryParse(rest, out KeyCode held)) { Input.SetKey(held, verb == "hold"); Step(); }
             else if ((verb == "hold" || verb == "release") && Buttons.Contains(rest)) { Input.SetButton(rest, verb == "hold"); Step(); }
             else if (verb == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) Engine.Run(seconds);
-            else if (verb == "click" && Find(rest)?.GetComponent<OnScreenButton>() is OnScreenButton button) Click(button);
+            else if (verb == "click" && Find(rest)?.GetComponent<OnScreenButton>() is OnScreenButton button) Click(button.Click);
+            else if (verb == "hold" && Find(rest)?.GetComponent<OnScreenButton>() is OnScreenButton pressed) Click(pressed.Click);
+            else if (verb == "release" && Find(rest)?.GetComponent<OnScreenButton>() is OnScreenButton released) Click(released.Release);
             else if ((verb == "contact" || verb == "part") && words.Length == 3 && Find(words[1]) is GameObject a && Find(words[2]) is GameObject b)
             {
                 Engine.Contact(a.GetComponent<Collider2D>(), b.GetComponent<Collider2D>(), (a.transform.position + b.transform.position) / 2, verb == "part");
@@ -65,6 +67,11 @@ namespace CloudKnights.Example
             else if (verb == "move" && words.Length == 4 && Find(words[1]) is GameObject moved && TryNumber(words[2], out float x) && TryNumber(words[3], out float y))
             {
                 moved.transform.position = new Vector3(x, y, moved.transform.position.z);
+                Step();
+            }
+            else if (verb == "velocity" && words.Length == 4 && Find(words[1])?.GetComponent<Rigidbody2D>() is Rigidbody2D body && TryNumber(words[2], out float vx) && TryNumber(words[3], out float vy))
+            {
+                body.velocity = new Vector2(vx, vy);
                 Step();
             }
             else if (verb == "drag" && words.Length == 3 && Find(words[1])?.GetComponent<tk2dUIScrollbar>() is tk2dUIScrollbar slider && TryNumber(words[2], out float value))
@@ -90,9 +97,9 @@ namespace CloudKnights.Example
             return go ? go : null;
         }
 
-        void Click(OnScreenButton button)
+        void Click(Action handler)
         {
-            try { button.Click(); }
+            try { handler(); }
             catch (TargetInvocationException e) { Engine.Errors.Add(e.InnerException); print("  (Exception: " + e.InnerException.Message + ")"); }
             Step();
         }

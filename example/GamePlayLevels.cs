@@ -428,9 +428,11 @@ namespace CloudKnights.Example
             Obj("Gravity").Add<GravityControl>();
         }
 
-        static PlayerButton ControlButton(string name, GameObject parent, float x)
+        // An on-screen control button: held, it calls TouchControl's press handler, released its up handler.
+        static PlayerButton ControlButton(string name, GameObject parent, float x, TouchControl touch, string handler)
         {
-            GameObject go = Obj(name, parent, x, -4);
+            GameObject go = Button(name, parent, null, touch, handler + "Press", x, -4);
+            go.GetComponent<OnScreenButton>().ReleaseMethod = handler + "Up";
             go.Add<BoxCollider>();
             PlayerButton button = go.Add<PlayerButton>();
             button.ObjectToRotate = Sprite<tk2dSprite>("Arrows", go).gameObject;
@@ -484,14 +486,14 @@ namespace CloudKnights.Example
             flow.ManaTarget2 = Obj("ManaTarget2", starFlow);
 
             GameObject controls = Obj("Controls", hud);
-            touch.Player1Button = ControlButton("P1Button", controls, -5);
-            touch.Player2Button = ControlButton("P2Button", controls, 5);
-            touch.Player1ButtonLeft = ControlButton("P1LeftButton", controls, -6);
-            touch.Player1ButtonRight = ControlButton("P1RightButton", controls, 6);
-            touch.Player1ButtonLeftHalf = ControlButton("P1LeftButtonHalf", controls, -6);
-            touch.Player1ButtonRightHalf = ControlButton("P1RightButtonHalf", controls, -3);
-            touch.Player2ButtonLeft = ControlButton("P2LeftButton", controls, 3);
-            touch.Player2ButtonRight = ControlButton("P2RightButton", controls, 6);
+            touch.Player1Button = ControlButton("P1Button", controls, -5, touch, "P1LeftButton");
+            touch.Player2Button = ControlButton("P2Button", controls, 5, touch, "P2LeftButton");
+            touch.Player1ButtonLeft = ControlButton("P1LeftButton", controls, -6, touch, "P1LeftButton");
+            touch.Player1ButtonRight = ControlButton("P1RightButton", controls, 6, touch, "P1RightButton");
+            touch.Player1ButtonLeftHalf = ControlButton("P1LeftButtonHalf", controls, -6, touch, "P1LeftButton");
+            touch.Player1ButtonRightHalf = ControlButton("P1RightButtonHalf", controls, -3, touch, "P1RightButton");
+            touch.Player2ButtonLeft = ControlButton("P2LeftButton", controls, 3, touch, "P2LeftButton");
+            touch.Player2ButtonRight = ControlButton("P2RightButton", controls, 6, touch, "P2RightButton");
             hero.PlayerButtonScript = touch.Player1Button;
             hero2.PlayerButtonScript = touch.Player2Button;
         }
@@ -546,6 +548,7 @@ namespace CloudKnights.Example
             menu.GreenWinsRound = Panel("GreenWinsRound", go, "ROUND", "GREEN KNIGHT WINS THE ROUND!");
             menu.PurpleWinsRound = Panel("PurpleWinsRound", go, "ROUND", "PURPLE KNIGHT WINS THE ROUND!");
             menu.HowToPlayMenu = Panel("HowToPlayMenu", go, "HOW TO PLAY", "HOLD LEFT OR RIGHT TO SWING YOUR WEAPON THAT WAY.", "KNOCK THE UNDEAD OFF THE ISLAND OR CRUSH THEM.");
+            Button("CLOSE", menu.HowToPlayMenu, "CLOSE", menu, "SwitchFromHowToPlayMenu", 0, -1);
             menu.TwoPlayerTutorial = Panel("TwoPlayerTutorial", go, "TWO PLAYERS", "GREEN KNIGHT SWINGS WITH THE PLAYER 1 BUTTONS, PURPLE WITH PLAYER 2.");
             GameObject hint = Text("ControlsHint", hud, "HOLD LEFT OR RIGHT TO SWING", 0, -3).gameObject;
             Screen(hint, "HINT");
@@ -575,6 +578,15 @@ namespace CloudKnights.Example
             briefing.BossParentScript = bosses;
             menu.MissionBriefingHighScoreText = Text("HighScore", menu.MissionBriefingPC, "", 0, 2);
             Options(pause, menu.MissionBriefingPC, "CONTINUE", "RESTART", "MAIN MENU");
+            Button("HOW TO PLAY", menu.MissionBriefingPC, "HOW TO PLAY", menu, "SwitchToHowToPLayMenu", 0, -3);
+
+            // A tip that holds the game until it is closed
+            GameObject tip = Text("TutorialText", Obj("TutorialHandler", go), "", 0, -3).gameObject;
+            Screen(tip, "TIP");
+            tip.Add<MessageHandler>().TextMeshForMessages = tip.GetComponent<tk2dTextMesh>();
+            TutorialText tutorialText = tip.Add<TutorialText>();
+            tutorialText.PauseButton = menu.PauseButton;
+            Button("OK", tip, "OK", tutorialText, "DestroyObject", 0, -1);
 
             // Victory: the Next / Retry / Exit keyboard menu, and the campaign ending button of level 60
             menu.VictoryScreenPC = Panel("VictoryScreenPC", go, "VICTORY", "MISSION ACCOMPLISHED!");

@@ -1,5 +1,5 @@
-// The engine's part of the on-screen UI: a clickable button that calls its handler (as a 2D Toolkit UI item
-// sends its message), and the marker of what the example prints as one screen.
+// The engine's part of the on-screen UI: a button that calls its handler when clicked, or pressed and released
+// (as a 2D Toolkit UI item sends its messages), and the marker of what the example prints as one screen.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -10,10 +10,14 @@ namespace CloudKnights.Example
     {
         public MonoBehaviour Target;
         public string Method;
+        public string ReleaseMethod;
 
-        public void Click()
+        public void Click() { Call(Method); }
+        public void Release() { Call(ReleaseMethod ?? Method); }
+
+        void Call(string method)
         {
-            Target.GetType().GetMethod(Method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(Target, null);
+            Target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(Target, null);
         }
     }
 

@@ -1206,6 +1206,7 @@ public class GameMaster : MonoBehaviour {
             SurvivalModeOn = true;
             FireBallsActivated = true;
         }
+        BallGameModeOn = PlayerPrefsX.GetBool("BallGame");
 
 
         if (LowPerformanceSettingsOn)

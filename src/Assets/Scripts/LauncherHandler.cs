@@ -60,6 +60,7 @@ public class LauncherHandler : MonoBehaviour {
 				BarrelLauncher.SetIsAutomatic(true, 1.0f);
 				BoxLauncher.SetIsAutomatic(true, 1.0f);
 				ChestLauncher.SetIsAutomatic(true, 1.0f);
+				ArrowLauncher.SetIsAutomatic(true, 1.0f);
 			}
 			
 			if ((GameMaster.GM.GetMissionType() == 3 && GameMaster.GM.GetGameMode() != "vs") || GameMaster.GM.GetMissionType() == 5) {

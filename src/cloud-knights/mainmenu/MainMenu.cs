@@ -1175,7 +1175,7 @@ public class MainMenu : MonoBehaviour {
 
 	public void StartBallGameTwoPlayers(){
 		
-		PlayerPrefs.SetString("GameMode", "p2");
+		PlayerPrefs.SetString("GameMode", "2p");
 		
 		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length - 1);
 		
