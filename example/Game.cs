@@ -53,8 +53,8 @@ namespace CloudKnights.Example
 
             if (Enum.TryParse(command, out KeyCode key) && !char.IsDigit(command[0])) { Input.SetKey(key, true); Step(); Input.SetKey(key, false); Step(); }
             else if (Buttons.Contains(command)) { Input.SetButton(command, true); Step(); Input.SetButton(command, false); Step(); }
-            else if ((verb == "hold" || verb == "release") && Enum.TryParse(rest, out KeyCode held)) { Input.SetKey(held, verb == "hold"); Step(); }
-            else if ((verb == "hold" || verb == "release") && Buttons.Contains(rest)) { Input.SetButton(rest, verb == "hold"); Step(); }
+            else if ((verb == "hold" || verb == "release") && Enum.TryParse(rest, out KeyCode held)) { Input.SetKey(held, verb == "hold"); Step(); Step(); }
+            else if ((verb == "hold" || verb == "release") && Buttons.Contains(rest)) { Input.SetButton(rest, verb == "hold"); Step(); Step(); }
             else if (verb == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) Engine.Run(seconds);
             else if (verb == "click" && Find(rest)?.GetComponent<OnScreenButton>() is OnScreenButton button) Click(button.Click);
             else if (verb == "hold" && Find(rest)?.GetComponent<OnScreenButton>() is OnScreenButton pressed) Click(pressed.Click);
@@ -90,9 +90,12 @@ namespace CloudKnights.Example
 
         static bool TryNumber(string s, out float f) { return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f); }
 
-        // The first active object of that name; a path such as Hero/Scimitar names a child.
+        // The first active object of that name; a path such as Hero/Scimitar names a child, Skeleton#2 the second one.
         static GameObject Find(string name)
         {
+            string[] parts = name.Split('#');
+            if (parts.Length == 2 && int.TryParse(parts[1], out int n))
+                return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == parts[0]).Skip(n - 1).FirstOrDefault();
             GameObject go = GameObject.Find(name);
             return go ? go : null;
         }
@@ -101,6 +104,7 @@ namespace CloudKnights.Example
         {
             try { handler(); }
             catch (TargetInvocationException e) { Engine.Errors.Add(e.InnerException); print("  (Exception: " + e.InnerException.Message + ")"); }
+            Step();
             Step();
         }
 
@@ -130,7 +134,8 @@ namespace CloudKnights.Example
             }
             string field = string.Join(" | ", UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
                 .Where(m => m is Hero || m is Enemy || m is PinkKnight || m is Breakable || m is Collectable || m is FireBall || m is Arrow)
-                .Select(m => m.name + ((m as Enemy)?.GetIsDead() == true || (m as Hero)?.GetIsDead() == true ? " dead" : "") + " (" + m.transform.position.x.ToString("0.#", CultureInfo.InvariantCulture) + ", "
+                .Select(m => m.name + ((m as Enemy)?.GetIsDead() == true || (m as Hero)?.GetIsDead() == true ? " dead" : "")
+                                    + (((m as Enemy)?.GetWeaponWieldedByEnemyScript() ?? (m as Hero)?.GetWeaponWieldedByHeroScript()) is WieldedWeapon w ? " with " + w.name : "") + " (" + m.transform.position.x.ToString("0.#", CultureInfo.InvariantCulture) + ", "
                                           + m.transform.position.y.ToString("0.#", CultureInfo.InvariantCulture) + ")"));
             if (field != "") lines.Add("[FIELD] " + field);
             return string.Join(Environment.NewLine, lines);

@@ -592,9 +592,9 @@ namespace CloudKnights.Example
             menu.VictoryScreenPC = Panel("VictoryScreenPC", go, "VICTORY", "MISSION ACCOMPLISHED!");
             DefeatScreenPC victoryMenu = Obj("VictoryMenuPC", menu.VictoryScreenPC).Add<DefeatScreenPC>();
             victoryMenu.IGMScript = menu;
+            menu.NextLevelButtonDisabledVictoryScreenPC = Text("NextLevelDisabled", victoryMenu.gameObject, "(NEXT LEVEL)", 0, 0).gameObject;
             GameObject[] victoryOptions = Options(victoryMenu, victoryMenu.gameObject, "NEXT LEVEL", "RETRY", "MAIN MENU");
             menu.NextLevelButtonVictoryScreenPC = victoryOptions[0];
-            menu.NextLevelButtonDisabledVictoryScreenPC = Text("NextLevelDisabled", victoryMenu.gameObject, "(NEXT LEVEL)", 0, 0).gameObject;
             victoryMenu.NextLevelDisabled = menu.NextLevelButtonDisabledVictoryScreenPC;
             GameObject ending = Button("CampaignEndingButton", menu.VictoryScreenPC, "THE FINAL BATTLE IS WON! SEE THE ENDING", menu, "StartCampaignOutro", 4, 0);
             CampaignEndingButton endingButton = ending.Add<CampaignEndingButton>();
@@ -606,9 +606,9 @@ namespace CloudKnights.Example
             menu.DefeatScreenPC = Panel("DefeatScreenPC", go, "DEFEAT", "MISSION FAILED");
             DefeatScreenPC defeat = menu.DefeatScreenPC.Add<DefeatScreenPC>();
             defeat.IGMScript = menu;
+            menu.NextLevelButtonDisabledDefeatScreenPC = Text("NextLevelDisabled", menu.DefeatScreenPC, "(NEXT LEVEL)", 0, 0).gameObject;
             GameObject[] defeatOptions = Options(defeat, menu.DefeatScreenPC, "NEXT LEVEL", "RETRY", "EXIT");
             menu.NextLevelButtonDefeatScreenPC = defeatOptions[0];
-            menu.NextLevelButtonDisabledDefeatScreenPC = Text("NextLevelDisabled", menu.DefeatScreenPC, "(NEXT LEVEL)", 0, 0).gameObject;
             defeat.NextLevelDisabled = menu.NextLevelButtonDisabledDefeatScreenPC;
 
             menu.SurvivalEndingScreenPC = Panel("SurvivalEndingScreenPC", go, "SURVIVAL OVER");

@@ -519,6 +519,7 @@ public class GameMaster : MonoBehaviour {
     public void BossLevelVictory()
     {
         VictoryConditionsMet = true;
+        BossDefeated = true;
 
         CheckIfMissionShouldEnd();
     }
