@@ -62,12 +62,14 @@ namespace CloudKnights.Example
             PinkKnight pink = MakePinkKnight();
             LevelLook();
 
+            // The in-game screens come before the heroes: the weapon choice hands each hero its weapon at the start.
+            GameObject screens = Obj("InGameMenu", layer: "UI");
             GameObject hud = Obj("HUD", layer: "UI");
             Hero hero = MakeHero("Hero", "Player", "Hero", "HeroWeapon", -3, hud, 1);
             Hero hero2 = MakeHero("Hero2", "Player2", "Hero2", "Hero2Weapon", 3, hud, 2);
             hero2.TargetHero = hero.gameObject;
             HUD(hud, hero, hero2, pink, touch, bosses);
-            InGameScreens(hud, hero, hero2, bosses, touch);
+            InGameScreens(screens, hud, hero, hero2, bosses, touch);
 
             GameObject aids = Obj("DeveloperAids", active: DeveloperAids);
             Screen(aids, "DEVELOPER AIDS");
@@ -517,9 +519,8 @@ namespace CloudKnights.Example
             return items;
         }
 
-        static void InGameScreens(GameObject hud, Hero hero, Hero hero2, BossParent bosses, TouchControl touch)
+        static void InGameScreens(GameObject go, GameObject hud, Hero hero, Hero hero2, BossParent bosses, TouchControl touch)
         {
-            GameObject go = Obj("InGameMenu", layer: "UI");
             InGameMenu menu = go.Add<InGameMenu>();
 
             menu.PauseButton = Button("PauseButton", hud, null, menu, "OpenOrCloseInGameMenu", 0, 3.5f);

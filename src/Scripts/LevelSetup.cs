@@ -19,7 +19,7 @@ public class LevelSetup : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		if(GameMaster.GM.GetGameMode() != "vs"){
+		if(GameMaster.GM.GetGameMode() != "vs" && !GameMaster.GM.GetBallGameModeOn()){
 			if(GameMaster.GM.GetSurvivalModeOn()){
 				SetSurvivalLevel();
 			} else {
@@ -36,7 +36,7 @@ public class LevelSetup : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// spawn new wave
-		if(GameMaster.GM && GameMaster.GM.GetGameMode() != "vs" && NoEnemiesActive && !FinalWaveDefeated && GameMaster.GM.GetGameStarted()){
+		if(GameMaster.GM && GameMaster.GM.GetGameMode() != "vs" && !GameMaster.GM.GetBallGameModeOn() && NoEnemiesActive && !FinalWaveDefeated && GameMaster.GM.GetGameStarted()){
 			if(!FinalWaveActivated){
 				WaveTimer();
 			} else {
