@@ -65,8 +65,9 @@ namespace CloudKnights.Example
             // The in-game screens come before the heroes: the weapon choice hands each hero its weapon at the start.
             GameObject screens = Obj("InGameMenu", layer: "UI");
             GameObject hud = Obj("HUD", layer: "UI");
-            Hero hero = MakeHero("Hero", "Player", "Hero", "HeroWeapon", -3, hud, 1);
+            // Player two first: the last hero to start is the one the camera zooms to at the end, unless another is named.
             Hero hero2 = MakeHero("Hero2", "Player2", "Hero2", "Hero2Weapon", 3, hud, 2);
+            Hero hero = MakeHero("Hero", "Player", "Hero", "HeroWeapon", -3, hud, 1);
             hero2.TargetHero = hero.gameObject;
             HUD(hud, hero, hero2, pink, touch, bosses);
             InGameScreens(screens, hud, hero, hero2, bosses, touch);
@@ -272,6 +273,10 @@ namespace CloudKnights.Example
             hero.DeadSmokeParticles = Particles("DeadSmoke", go);
 
             GameObject bars = Obj("BarsP" + player, hud, player == 1 ? -6 : 6, 4);
+            UIPositionOnScreenHorizontal side = bars.Add<UIPositionOnScreenHorizontal>();
+            side.CameraToUse = GameObject.Find("UICamera").GetComponent<Camera>();
+            side.UseLeft = player == 1;
+            side.PosFromSide = 2;
             GameObject hpParent = Obj("HPBarParent", bars);
             hpParent.Add<ScaleUpEffect>();
             hero.HPBarScript = Bar(hpParent, "HPBar");
@@ -464,6 +469,7 @@ namespace CloudKnights.Example
             }
 
             GameObject score = Text("ScoreUI", hud, "0", 0, 4.5f).gameObject;
+            score.Add<UIPositionOnScreen>().PosFromTopOrBottom = 0.5f;
             score.Add<ScoreUI>();
             Screen(score, "SCORE");
             GameObject star = Obj("ScoreStarTarget", hud);
