@@ -26,7 +26,6 @@ namespace Steamworks
         public static string Stored { get; private set; } = "";
 
         public static bool SetAchievement(string name) { achievements.Add(name); return true; }
-        public static bool GetAchievement(string name, out bool achieved) { achieved = achievements.Contains(name); return true; }
         public static bool SetStat(string name, int data) { stats[name] = data; return true; }
         public static bool GetStat(string name, out int data) { return stats.TryGetValue(name, out data); }
         public static bool StoreStats()
@@ -35,6 +34,6 @@ namespace Steamworks
             Debug.Log("Steam stats stored: " + Stored);
             return true;
         }
-        public static void ResetAll() { achievements.Clear(); stats.Clear(); Stored = ""; }
+        internal static void ResetAll() { achievements.Clear(); stats.Clear(); Stored = ""; }
     }
 }

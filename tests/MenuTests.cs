@@ -101,6 +101,20 @@ namespace CloudKnights.Tests
         }
 
         [Fact]
+        public void LevelSelectTurnsThePageWithTheHighlight()
+        {
+            var s = new Session();
+            PlayerPrefs.SetInt("LastLevelUnlocked", 20);
+            PlayerPrefs.SetInt("CurrentLevelIndex", 14);
+            s.Menu().Do("Return", "Return");
+            tk2dUIScrollableArea pages = Object.FindObjectOfType<tk2dUIScrollableArea>();
+            Assert.Equal(0, pages.Value);
+            s.Do("RightArrow", "wait 1");
+            Assert.StartsWith("LEVEL 16: DEFEAT ALL", s.Screen("LEVEL SELECT"));
+            Assert.Equal(0.33f, pages.Value, 3);
+        }
+
+        [Fact]
         public void TwoPlayersStartACoopCampaign()
         {
             var s = new Session().Menu().Do("Return", "click CO-OP");

@@ -83,7 +83,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed { get; set; } = 1;
-        public string lastTrigger { get; private set; }
-        public void SetTrigger(string name) { lastTrigger = name; }
+        string trigger;
+        public void SetTrigger(string name) { trigger = name; }
     }
 }

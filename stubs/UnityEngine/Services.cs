@@ -33,7 +33,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, A, D, S, W, Z, Return, KeypadEnter, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, Space }
+    public enum KeyCode { A, D, S, W, Z, Return, KeypadEnter, Escape, UpArrow, DownArrow, LeftArrow, RightArrow }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 

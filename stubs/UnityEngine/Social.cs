@@ -25,7 +25,7 @@ namespace UnityEngine.SocialPlatforms.GameCenter
 {
     public static class GameCenterPlatform
     {
-        public static bool showsCompletionBanner { get; private set; }
+        static bool showsCompletionBanner;
         public static void ShowDefaultAchievementCompletionBanner(bool value) { showsCompletionBanner = value; }
         public static void ResetAllAchievements(Action<bool> callback)
         {
@@ -53,8 +53,7 @@ namespace UnityEngine
 
         static LocalUser user = new LocalUser();
         internal static readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
-        /// <summary>The best score reported to each leaderboard.</summary>
-        public static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+        static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
 
         public static ILocalUser localUser { get { return user; } }
 
