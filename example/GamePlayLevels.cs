@@ -277,6 +277,7 @@ namespace CloudKnights.Example
             side.CameraToUse = GameObject.Find("UICamera").GetComponent<Camera>();
             side.UseLeft = player == 1;
             side.PosFromSide = 2;
+            if (player == 2) bars.Add<InactivateIfSinglePlayer>();
             GameObject hpParent = Obj("HPBarParent", bars);
             hpParent.Add<ScaleUpEffect>();
             hero.HPBarScript = Bar(hpParent, "HPBar");
@@ -404,6 +405,7 @@ namespace CloudKnights.Example
             look.PeacefulParticles = Particles("Butterflies", fire);
 
             GameObject clouds = Obj("Clouds");
+            clouds.Add<InactivateToGainPerformance>();
             for (int i = 0; i < 2; i++)
             {
                 GameObject cloud = Sprite<tk2dSprite>("Cloud", clouds, i * 8 - 4, 5).gameObject;
@@ -473,6 +475,7 @@ namespace CloudKnights.Example
             score.Add<ScoreUI>();
             Screen(score, "SCORE");
             GameObject star = Obj("ScoreStarTarget", hud);
+            star.Add<CopyPositionOnStart>().ObjectToCopyPositionFrom = score;
 
             GameObject starFlow = Obj("StarFlow");
             StarFlow flow = starFlow.Add<StarFlow>();
@@ -597,6 +600,8 @@ namespace CloudKnights.Example
 
             // Victory: the Next / Retry / Exit keyboard menu, and the campaign ending button of level 60
             menu.VictoryScreenPC = Panel("VictoryScreenPC", go, "VICTORY", "MISSION ACCOMPLISHED!");
+            Sound(menu.VictoryScreenPC);
+            menu.VictoryScreenPC.Add<PlaySoundOnEnable>();
             DefeatScreenPC victoryMenu = Obj("VictoryMenuPC", menu.VictoryScreenPC).Add<DefeatScreenPC>();
             victoryMenu.IGMScript = menu;
             menu.NextLevelButtonDisabledVictoryScreenPC = Text("NextLevelDisabled", victoryMenu.gameObject, "(NEXT LEVEL)", 0, 0).gameObject;

@@ -141,6 +141,7 @@ namespace CloudKnights.Example
             GameObject loading = Obj("LevelLoadingScreen", active: false);
             Screen(loading, "LOADING");
             Text("LoadingText", loading, "LOADING...");
+            loading.Add<StartBoneAnimSlide>().AnimOneBone = Obj("LoadingKnight", loading).Add<Animator>();
             main.LevelLoadingScreen = loading;
             main.NotInLevelSelect = Obj("NotInLevelSelect");
         }
