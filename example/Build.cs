@@ -27,6 +27,12 @@ namespace CloudKnights.Example
             return mesh;
         }
 
+        // The value shown beside a label (a setting's ON/OFF, a stat).
+        public static tk2dTextMesh Value(GameObject label, string text)
+        {
+            return Text(label.name + "Value", label, text, 4, 0);
+        }
+
         public static T Sprite<T>(string name, GameObject parent, float x = 0, float y = 0) where T : tk2dBaseSprite, new()
         {
             GameObject go = Obj(name, parent, x, y);

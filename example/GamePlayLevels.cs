@@ -86,8 +86,6 @@ namespace CloudKnights.Example
             aids.Add<TiltControl>();
         }
 
-        static tk2dTextMesh Value(GameObject label, string text) { return Text(label.name + "Value", label, text, 4, 0); }
-
         // The twelve islands, each with its ground, spawn limits and camera limits; the current one is activated.
         static void Levels()
         {

@@ -12,16 +12,16 @@ namespace CloudKnights.Example
 
         public static void Intro()
         {
-            Camera("Main Camera");
+            MainCamera();
             GameObject intro = Obj("Intro");
             intro.Add<IntroScene>();
             Screen(intro, "CLOUD KNIGHTS");
             Text("Studio", intro, "A PHYSICS SWORD FIGHTING GAME");
         }
 
-        static GameObject Camera(string name)
+        static GameObject MainCamera()
         {
-            GameObject cam = Obj(name, tag: "MainCamera", y: 0);
+            GameObject cam = Obj("Main Camera", tag: "MainCamera");
             cam.transform.localPosition = new Vector3(0, 0, -10);
             cam.Add<Camera>();
             cam.Add<tk2dCamera>();
@@ -43,15 +43,10 @@ namespace CloudKnights.Example
             return menu;
         }
 
-        static tk2dTextMesh Value(GameObject option, string text)
-        {
-            return Text(option.name + "Value", option, text, 4, 0);
-        }
-
         public static void MainMenu()
         {
             Obj("LevelArraysInfo").Add<LevelArraysInfo>();
-            GameObject cam = Camera("Main Camera");
+            GameObject cam = MainCamera();
             Sound(cam);
             MainMenu main = cam.Add<MainMenu>();
             main.SwitchActiveColor1 = main.SwitchActiveColor2 = ActiveColor;
@@ -205,7 +200,7 @@ namespace CloudKnights.Example
 
         public static void CampaignOutro()
         {
-            Camera("Main Camera");
+            MainCamera();
             GameObject outro = Obj("CampaignOutro");
             Screen(outro, "CAMPAIGN OUTRO");
             CampaignOutro script = outro.Add<CampaignOutro>();

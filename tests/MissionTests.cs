@@ -39,6 +39,19 @@ namespace CloudKnights.Tests
         }
 
         [Fact]
+        public void WeaponsAreUpgradedAsLevelsAreUnlocked()
+        {
+            var s = new Session();
+            PlayerPrefs.SetInt("LastLevelUnlocked", 20);
+            PlayerPrefs.SetInt("CurrentLevelIndex", 19);
+            PlayerPrefsX.SetBool("TutorialSeenOnce", true);
+            s.Menu().Do("Return", "Return", "Return", "Return");
+            Assert.Equal("CHOOSE YOUR WEAPON! | > SCIMITAR | II | BROADSWORD | II | AXE | I | TWINBLADE | I", s.Screen("PLAYER 1 WEAPON"));
+            s.Do("Return");
+            Assert.Equal("scimitar+", HeroWeapon().GetComponent<tk2dSprite>().spriteName);
+        }
+
+        [Fact]
         public void TwoButtonControlsSwingTheWeaponThatWay()
         {
             var s = new Session().Mission(0).Do("hold Swing Left (Player 1)");
@@ -262,6 +275,17 @@ namespace CloudKnights.Tests
             s.Do("DownArrow", "Return");
             Assert.Equal("0 / 4", s.Screen("ENEMIES DEFEATED") ?? "0 / 4");
             Assert.False(Session.Get<Hero>("Hero").GetIsDead());
+        }
+
+        [Fact]
+        public void DyingOnePointFromVictoryIsRemembered()
+        {
+            var s = new Session().Mission(0).Do("velocity Hero/Scimitar 15 10", "contact Hero/Scimitar Skeleton", "wait 6",
+                                                "contact Hero/Scimitar Skeleton", "wait 6", "contact Hero/Scimitar Skeleton");
+            Assert.Equal("3 / 4", s.Screen("ENEMIES DEFEATED"));
+            s.Do("move Hero 0 -11", "wait 4");
+            Assert.NotNull(s.Screen("DEFEAT"));
+            Assert.True(PlayerPrefsX.GetBool("AchievementDieMissingOnePoint"));
         }
 
         [Fact]
