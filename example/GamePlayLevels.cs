@@ -264,6 +264,7 @@ namespace CloudKnights.Example
                 WieldedWeapon weapon = Weapon(w, go, weaponLayer);
                 GameObject electricity = Sprite<tk2dSprite>("ElectricityParent", weapon.gameObject).gameObject;
                 electricity.Add<tk2dSpriteAnimator>().DefaultClip.loop = true;
+                electricity.GetComponent<tk2dSpriteAnimator>().Play();
                 electricity.Add<ElectricityAnim>();
             }
             Hero hero = go.Add<Hero>();
@@ -449,7 +450,7 @@ namespace CloudKnights.Example
 
         static void HUD(GameObject hud, Hero hero, Hero hero2, PinkKnight pink, TouchControl touch, BossParent bosses)
         {
-            string Percent(float v) { return Mathf.RoundToInt(Mathf.Abs(v) * 100) + "%"; }
+            string Percent(float v) { return Mathf.RoundToInt(System.Math.Max(v, 0) * 100) + "%"; }
             string Bars(Hero h)
             {
                 if (!h.HPBarScript.gameObject.activeInHierarchy) return null;
@@ -667,6 +668,7 @@ namespace CloudKnights.Example
             BossLevelTutorial bossTutorial = tutorial.BossContent.Add<BossLevelTutorial>();
             bossTutorial.BossParentScript = bosses;
             bossTutorial.TutorialText = Text("BossText", tutorial.BossContent, "", 0, 2);
+            foreach (GameObject content in new[] { tutorial.DMContent, tutorial.DefContent, tutorial.SkullContent, tutorial.VSContent, tutorial.SurvivalContent, tutorial.BossContent }) content.SetActive(false);
             tutorial.ChooseWeaponP1 = p1;
             tutorial.ChooseWeaponP2 = p2;
             tutorial.OKButton = Obj("OKButton", tutorialObject);

@@ -66,6 +66,7 @@ public class DefeatScreenPC : MonoBehaviour {
 		}
 		else if(CurrentOptionIndex == 1)	//Retry
 		{
+			GameMaster.GM.SavePlayerPrefsVars();
 			GameMaster.GM.RestartCurrentLevel();
 		}
 		else if(CurrentOptionIndex == 2)	//Exit

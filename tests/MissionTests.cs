@@ -204,6 +204,7 @@ namespace CloudKnights.Tests
             string weapon = "Skeleton/" + Skeleton().GetWeaponWieldedByEnemyScript().name;
             for (int i = 0; i < 3; i++) s.Do("velocity " + weapon + " 15 10", "contact " + weapon + " PinkKnight/Head", "wait 0.6");
             Assert.True(GameMaster.GM.GetPinkKnightIsDead());
+            Assert.Equal("HP 0%", s.Screen("PINK KNIGHT"));
             s.Do("wait 4");
             Assert.StartsWith("MISSION FAILED", s.Screen("DEFEAT"));
         }
@@ -245,8 +246,20 @@ namespace CloudKnights.Tests
             s.Do("velocity Hero/Scimitar 15 10").Hit("Hero/Scimitar", "Boss1", 2);
             s.Do("wait 4");
             Assert.NotNull(s.Screen("VICTORY"));
+            Assert.Equal("UNDEAD CHAMPION HP 0%", s.Screen("BOSS"));
             Assert.Equal(1, PlayerPrefs.GetInt("BossesDefeated"));
             Assert.True(PlayerPrefsX.GetBool("AchievementFirstBossDefeated"));
+        }
+
+        [Fact]
+        public void ABossPushedOffWinsOnce()
+        {
+            var s = new Session().Mission(29).Do("move Boss2 0 -11", "wait 1", "wait 4");
+            Assert.NotNull(s.Screen("VICTORY"));
+            Assert.Equal(2500, ScoreUI.SUI.GetScoreDuringLevel());
+            Assert.Equal(1, PlayerPrefs.GetInt("TotalVictories"));
+            Assert.Equal(1, PlayerPrefs.GetInt("BossesDefeated"));
+            Assert.Equal(1, PlayerPrefs.GetInt("MissionsAccomplished"));
         }
 
         [Fact]
@@ -275,6 +288,18 @@ namespace CloudKnights.Tests
             s.Do("DownArrow", "Return");
             Assert.Equal("0 / 4", s.Screen("ENEMIES DEFEATED") ?? "0 / 4");
             Assert.False(Session.Get<Hero>("Hero").GetIsDead());
+        }
+
+        [Fact]
+        public void KeyboardRetryKeepsTheKillsAndTheTimePlayed()
+        {
+            var s = new Session().Mission(0).Do("velocity Hero/Scimitar 15 10", "contact Hero/Scimitar Skeleton", "move Hero 0 -11", "wait 4");
+            float played = Time.timeSinceLevelLoad;
+            s.Do("DownArrow", "Return");
+            Assert.Equal(1, PlayerPrefs.GetInt("TotalKills"));
+            Assert.Equal(played, float.Parse(PlayerPrefs.GetString("TimePlayed")), 3);
+            s.Do("Return", "Return", "wait 1", "velocity Hero/Scimitar 15 10", "contact Hero/Scimitar Skeleton", "Pause Game", "DownArrow", "Return");
+            Assert.Equal(2, PlayerPrefs.GetInt("TotalKills"));
         }
 
         [Fact]

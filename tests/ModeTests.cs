@@ -36,8 +36,12 @@ namespace CloudKnights.Tests
                 string gem = GameObject.Find("GemBig") ? "GemBig" : GameObject.Find("GemSmall") ? "GemSmall" : null;
                 if (gem != null) s.Do("wait 0.2", "contact " + gem + "/Trigger Hero");
             }
-            Assert.True(weapon.transform.Find("ElectricityParent").gameObject.activeSelf);
+            Transform electricity = weapon.transform.Find("ElectricityParent");
+            Assert.True(electricity.gameObject.activeSelf);
             Assert.True(weapon.GetRotationForce() > damage);
+            Quaternion turn = electricity.rotation;
+            s.Do("wait 0.2");
+            Assert.NotEqual(turn, electricity.rotation);
             s.Do("wait 2");
             Assert.False(weapon.transform.Find("ElectricityParent").gameObject.activeSelf);
             Assert.Equal(damage, weapon.GetRotationForce(), 3);
@@ -87,6 +91,11 @@ namespace CloudKnights.Tests
             Assert.Null(s.Screen("SURVIVAL OVER"));
             Assert.Equal("SURVIVAL: | SURVIVE AS LONG AS YOU CAN. | PRESS ENTER", s.Screen("MISSION"));
             Assert.Equal("HIGH SCORE: " + score, GameObject.Find("InGameMenu").GetComponent<InGameMenu>().MissionBriefingHighScoreText.text);
+            Assert.Equal(1, PlayerPrefs.GetInt("TotalKills"));
+            s.Do("Return", "Return", "wait 1", "move Hero 0 -11", "wait 4");
+            Assert.StartsWith("YOU SURVIVED FOR: 00:0", s.Screen("SURVIVAL OVER"));
+            Assert.Equal(0, ScoreUI.SUI.GetScoreDuringLevel());
+            Assert.Equal(score, Steamworks.SteamUserStats.GetStat("SurvivalHighScore", out stored) ? stored : 0);
         }
 
         [Fact]
@@ -153,6 +162,7 @@ namespace CloudKnights.Tests
             s.Menu().Do("DownArrow", "Return", "click BALL GAME", "DownArrow", "Return");
             Assert.Equal("2p", PlayerPrefs.GetString("GameMode"));
             Assert.True(GameMaster.GM.GetBallGameModeOn());
+            Assert.Equal("LEVEL 1: | PRESS ENTER", s.Screen("MISSION"));
             s.Do("Return", "Return", "Return", "wait 5");
             Assert.Equal(0.75f, Camera.main.GetComponent<tk2dCamera>().ZoomFactor, 1);
             Assert.Equal(0, Session.Active<Enemy>());

@@ -105,7 +105,7 @@ public class Achievements : MonoBehaviour
 
     public void ReportScoreToSteam()
     {
-        SteamUserStats.SetStat(SurvivalBoardName(), ScoreUI.SUI.GetScoreDuringLevel());
+        SteamUserStats.SetStat(SurvivalBoardName(), PlayerPrefs.GetInt(SurvivalBoardName()));
         SteamUserStats.StoreStats();
     }
 

@@ -73,6 +73,7 @@ public class GameMaster : MonoBehaviour {
     private tk2dUISoundItem[] AllUISoundItems;
 
     private int KillsDuringLevel;
+    private float TimePlayedSaved;
 
     private float RealTimeGameContinued;
 
@@ -233,6 +234,10 @@ public class GameMaster : MonoBehaviour {
         PlayerPrefs.SetInt("TotalKills", TotalKillsSoFar);
 
         KillsDuringLevel = 0;
+
+        float TimePlayedSoFar = Time.timeSinceLevelLoad - TimePlayedSaved + float.Parse(PlayerPrefs.GetString("TimePlayed", "0"));
+        PlayerPrefs.SetString("TimePlayed", TimePlayedSoFar.ToString());
+        TimePlayedSaved = Time.timeSinceLevelLoad;
     }
 
     public void AddOneToKillCounter(Vector3 killedEnemyPosition, bool addedToMultiKillCount = false)  // Handy for the ACH unlock + Enemy Log

@@ -69,6 +69,7 @@ public class MissionBriefingPC : MonoBehaviour {
         }
         else if (CurrentOptionIndex == 1)
         {
+            GameMaster.GM.SavePlayerPrefsVars();
             GameMaster.GM.RestartCurrentLevel();
         }
         else if (CurrentOptionIndex == 2)

@@ -78,6 +78,7 @@ public class SurvivalEndScreenPC : MonoBehaviour
         //restart
         if (CurrentOptionIndex == 0)
         {
+            GameMaster.GM.SavePlayerPrefsVars();
             GameMaster.GM.RestartCurrentLevel();
         }
         //main menu

@@ -427,6 +427,7 @@ public class Enemy : MonoBehaviour
 				if(IsBoss)
 				{
 					GameMaster.GM.BossLevelVictory();
+					IsDead = true;
 				}
 				ActivateTheRightLevelScript.AddToDMCounter();
 			}
