@@ -77,9 +77,11 @@ namespace CloudKnights.Tests
             look = Object.FindObjectOfType<FireLevelObjects>();
             Assert.True(look.PeacefulParticles.enableEmission);
             Assert.Equal(0, look.OminousSprites[0].color.a);
-            float cloud = GameObject.Find("Cloud").transform.localScale.y;
+            Transform cloud = GameObject.Find("Cloud").transform;
+            Vector3 scale = cloud.localScale, position = cloud.position;
             s.Do("velocity Hero/Scimitar 15 10", "contact Hero/Scimitar Skeleton");
-            Assert.NotEqual(cloud, GameObject.Find("Cloud").transform.localScale.y);
+            Assert.NotEqual(scale.y, cloud.localScale.y);
+            Assert.NotEqual(position.x, cloud.position.x);
             StarFlow flow = Object.FindObjectOfType<StarFlow>();
             Assert.Contains(flow.StarFlowParticleSystem, p => p.isPlaying && p.startColor == flow.ScoreColor);
         }

@@ -137,6 +137,7 @@ namespace CloudKnights.Tests
         {
             var s = new Session().Mission(0).Do("contact Hero/Scimitar Skeleton");
             Enemy enemy = Skeleton();
+            Assert.False(enemy.GetWeaponWieldedByEnemyScript().GetIsSwinging());
             Assert.Equal(new Color(1, 0, 0, 1), enemy.GetComponent<tk2dSprite>().color);
             s.Do("wait 0.3");
             Assert.False(enemy.GetIsDead());
@@ -189,8 +190,12 @@ namespace CloudKnights.Tests
         public void DefeatingEveryEnemyOrPushingItOffWinsTheMission()
         {
             var s = new Session().Mission(0).Do("velocity Hero/Scimitar 15 10");
-            s.Do("contact Hero/Scimitar Skeleton", "wait 6", "move Skeleton 0 -11", "wait 1");
+            s.Do("contact Hero/Scimitar Skeleton", "wait 6");
+            HingeJoint2D neck = Skeleton().transform.Find("Head").GetComponent<HingeJoint2D>();
+            neck.limits = new JointAngleLimits2D { min = -30, max = 30 };
+            s.Do("move Skeleton 0 -11", "wait 1");
             Assert.Equal("2 / 4", s.Screen("ENEMIES DEFEATED"));
+            Assert.Equal(30, neck.limits.max);
             s.Do("contact Hero/Scimitar Skeleton", "contact Hero/Scimitar Skeleton#2", "wait 1");
             Assert.Equal(0.2f, Time.timeScale);
             s.Do("wait 3");

@@ -128,6 +128,9 @@ namespace CloudKnights.Tests
             s.Menu().Do("DownArrow", "Return", "DownArrow", "Return", "click OPTIONS", "click ONE HEAD SHOT KILLS",
                                              "click START DUEL", "Return", "click ReadyButtonP1", "click ReadyButtonP2");
             Assert.True(GameMaster.GM.GetGameStarted());
+            WieldedWeapon green = Session.Get<Hero>("Hero").GetWeaponWieldedByHeroScript(), purple = Session.Get<Hero>("Hero2").GetWeaponWieldedByHeroScript();
+            s.Do("contact Hero/" + green.name + " Hero2/" + purple.name);
+            Assert.Equal(0, purple.GetComponent<Rigidbody2D>().angularVelocity);
             for (int round = 1; round <= 3; round++)
             {
                 if (round > 1) s.Do("click ReadyButtonP1", "click ReadyButtonP2");

@@ -22,7 +22,7 @@ public class BonusMessageHandler : MonoBehaviour {
     {
         if (BMH != null)
         {
-            Destroy(BMH);
+            Destroy(this);
         }
         else
         {

@@ -25,7 +25,7 @@ public class Achievements : MonoBehaviour
     void Awake()
     {
         if (ACH != null)
-            Destroy(ACH);
+            Destroy(this);
         else
             ACH = this;
     }

@@ -146,7 +146,7 @@ public class GameMaster : MonoBehaviour {
     {
 
         if (GM != null)
-            Destroy(GM);
+            Destroy(this);
         else
             GM = this;
         

@@ -26,7 +26,7 @@ public class LauncherHandler : MonoBehaviour {
 	void Awake()
 	{
 		if (LH != null) {
-			GameObject.Destroy(LH);
+			GameObject.Destroy(this);
 		} else {
 			LH = this;
 		}

@@ -33,7 +33,7 @@ public class LevelArraysInfo : MonoBehaviour
     void Awake()
     {
         if (LAI != null)
-            Destroy(LAI);
+            Destroy(this);
         else
             LAI = this;
 

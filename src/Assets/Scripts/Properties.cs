@@ -39,7 +39,7 @@ public class Properties : MonoBehaviour
     void Awake()
     {
         if (PR != null)
-            Destroy(PR);
+            Destroy(this);
         else
             PR = this;
     }

@@ -13,7 +13,7 @@ public class ScoreUI : MonoBehaviour
     void Awake()
     {
         if (SUI != null)
-            Destroy(SUI);
+            Destroy(this);
         else
             SUI = this;
 

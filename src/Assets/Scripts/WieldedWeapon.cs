@@ -935,11 +935,11 @@ public class WieldedWeapon : MonoBehaviour
       component2.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, false, true);
       if (GemBonusActive)
       {
-        component2.GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(4f);
+        StartCoroutine(component2.GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(4f));
       }
       else
       {
-        component2.GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(3f);
+        StartCoroutine(component2.GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(3f));
       }
     }
     else if (Other.collider.tag == "Player" && CanHitHero)
@@ -1087,7 +1087,10 @@ public class WieldedWeapon : MonoBehaviour
       else if (Other.collider.transform.parent.tag == "Player2")
       {
         WeaponAudioScript.PlayWeaponOnWeaponSound();
-        Other.transform.GetComponent<Rigidbody2D>().AddTorque((0f - GetComponent<Rigidbody2D>().angularVelocity) / GetComponent<Rigidbody2D>().angularVelocity * PushForce * 0.5f);
+        if (GetComponent<Rigidbody2D>().angularVelocity != 0f)
+        {
+          Other.transform.GetComponent<Rigidbody2D>().AddTorque((0f - GetComponent<Rigidbody2D>().angularVelocity) / GetComponent<Rigidbody2D>().angularVelocity * PushForce * 0.5f);
+        }
         if (GameMaster.GM.GetGameMode() == "vs")
         {
           Other.transform.GetComponent<Rigidbody2D>().AddForce(GetComponent<Rigidbody2D>().velocity.normalized * GetComponent<Rigidbody2D>().velocity.sqrMagnitude * PushForce * 0.1f + GetComponent<Rigidbody2D>().velocity.normalized * num2);
@@ -1095,7 +1098,10 @@ public class WieldedWeapon : MonoBehaviour
       }
       else if (Other.collider.transform.parent.tag == "Player")
       {
-        Other.transform.GetComponent<Rigidbody2D>().AddTorque((0f - GetComponent<Rigidbody2D>().angularVelocity) / GetComponent<Rigidbody2D>().angularVelocity * PushForce * 0.5f);
+        if (GetComponent<Rigidbody2D>().angularVelocity != 0f)
+        {
+          Other.transform.GetComponent<Rigidbody2D>().AddTorque((0f - GetComponent<Rigidbody2D>().angularVelocity) / GetComponent<Rigidbody2D>().angularVelocity * PushForce * 0.5f);
+        }
         if (GameMaster.GM.GetGameMode() == "vs")
         {
           Other.transform.GetComponent<Rigidbody2D>().AddForce(GetComponent<Rigidbody2D>().velocity.normalized * GetComponent<Rigidbody2D>().velocity.sqrMagnitude * PushForce * 0.1f + GetComponent<Rigidbody2D>().velocity.normalized * num2);

@@ -23,6 +23,7 @@ public class CloudMovement : MonoBehaviour {
 
     private void Update () {
         if (!LowPerformanceSettingsOn) {
+            MoveCloud();
             ScalingAnimation();
         } 
     }
@@ -62,6 +63,7 @@ public class CloudMovement : MonoBehaviour {
         randomNumber = Random.Range(0, 1000);
         ScalingSpeed = 0.0000008f * randomNumber;
 
+        MainCameraObject = Camera.main.gameObject;
         Vector3 Point = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0.0f, 0.0f));
 
         MaxDistanceFromCamera = Point.x / 1.6f;

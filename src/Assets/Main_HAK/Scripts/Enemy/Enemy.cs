@@ -68,6 +68,7 @@ public class Enemy : MonoBehaviour
 	private Color OriginalColor;
 	private float DeadCounter = 0.0f;
 	private bool IsDead = false;
+	private bool JointLimitsDoubled = false;
 	private float DecisionCounter;
 
 	private int IndexInArray;
@@ -923,6 +924,7 @@ public class Enemy : MonoBehaviour
 			JL2D.min *= 2.0f;
 			HJoint.limits = JL2D;
 		}
+		JointLimitsDoubled = true;
 		
 		SetDeadColor();
 	}
@@ -941,13 +943,17 @@ public class Enemy : MonoBehaviour
 			RBody.isKinematic = false;
 		}
 		
-		HingeJoint2D[] HingeJoints = T.GetComponentsInChildren<HingeJoint2D>();
-		foreach(HingeJoint2D HJoint in HingeJoints)
+		if(JointLimitsDoubled)
 		{
-			JointAngleLimits2D JL2D = HJoint.limits;
-			JL2D.max *= 0.5f;
-			JL2D.min *= 0.5f;
-			HJoint.limits = JL2D;
+			HingeJoint2D[] HingeJoints = T.GetComponentsInChildren<HingeJoint2D>();
+			foreach(HingeJoint2D HJoint in HingeJoints)
+			{
+				JointAngleLimits2D JL2D = HJoint.limits;
+				JL2D.max *= 0.5f;
+				JL2D.min *= 0.5f;
+				HJoint.limits = JL2D;
+			}
+			JointLimitsDoubled = false;
 		}
 		
 		GetComponent<Rigidbody2D>().fixedAngle = true;
