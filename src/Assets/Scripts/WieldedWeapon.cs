@@ -115,8 +115,8 @@ public class WieldedWeapon : MonoBehaviour
 
   private void Awake()
   {
-    T = base.transform;
-    if ((bool)T.parent.GetComponent<Enemy>() && T.parent.GetComponent<Enemy>().GetIsBoss())
+    T = transform;
+    if (T.parent.GetComponent<Enemy>() && T.parent.GetComponent<Enemy>().GetIsBoss())
     {
       IsBossWeapon = true;
     }
@@ -133,10 +133,10 @@ public class WieldedWeapon : MonoBehaviour
     {
       return;
     }
-    if (GetComponent<Rigidbody2D>().angularVelocity <= AngularVelocityMax && GetComponent<Rigidbody2D>().angularVelocity >= 0f - AngularVelocityMax)
+    if (GetComponent<Rigidbody2D>().angularVelocity <= AngularVelocityMax && GetComponent<Rigidbody2D>().angularVelocity >= -AngularVelocityMax)
     {
-      GetComponent<Rigidbody2D>().AddTorque(RotationForce * (float)AngVelDirectionMultiplier);
-      if (!CheckingIfStuck && base.gameObject.layer == LayerMask.NameToLayer("EnemyWeapon"))
+      GetComponent<Rigidbody2D>().AddTorque(RotationForce * AngVelDirectionMultiplier);
+      if (!CheckingIfStuck && gameObject.layer == LayerMask.NameToLayer("EnemyWeapon"))
       {
         StartCoroutine(CheckIfStuck());
       }
@@ -147,7 +147,7 @@ public class WieldedWeapon : MonoBehaviour
   {
     Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Hero"), LayerMask.NameToLayer("HeroWeapon"));
     Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Hero2"), LayerMask.NameToLayer("Hero2Weapon"));
-    WielderScale = base.transform.parent.localScale.x;
+    WielderScale = transform.parent.localScale.x;
     T.GetComponent<MeshRenderer>().enabled = false;
     T.GetComponent<MeshRenderer>().enabled = true;
   }
@@ -203,7 +203,7 @@ public class WieldedWeapon : MonoBehaviour
       SetDamageMultiplier(DamageMultiplierOriginal * skullBonusMultiplier);
       SetPushForce(PushForceOriginal * skullBonusMultiplier);
       SetRotationForce(RotationForceOriginal * skullBonusMultiplier);
-      if ((double)skullBonusMultiplier > 1.0)
+      if (skullBonusMultiplier > 1f)
       {
         SkullBonusActive = true;
       }
@@ -250,7 +250,7 @@ public class WieldedWeapon : MonoBehaviour
       SetAngularVelocityMax(AngularVelocityMaxOriginal * gemBonusMultiplier);
       SetDamageMultiplier(DamageMultiplierOriginal * gemBonusMultiplier);
       SetRotationForce(RotationForceOriginal * gemBonusMultiplier);
-      if ((double)gemBonusMultiplier > 1.0)
+      if (gemBonusMultiplier > 1f)
       {
         SetPushForce(PushForceOriginal * gemBonusMultiplier + 10f);
         StartCoroutine(EmitPowerUpParticles(T.position, 0.5f));
@@ -262,7 +262,7 @@ public class WieldedWeapon : MonoBehaviour
       {
         SetPushForce(PushForceOriginal * gemBonusMultiplier);
       }
-      if ((double)DamageMultiplier > (double)DamageMultiplierOriginal)
+      if (DamageMultiplier > DamageMultiplierOriginal)
       {
         GemBonusActive = true;
         WeaponAudioScript.StartLoopingElectricitySound();
@@ -300,7 +300,7 @@ public class WieldedWeapon : MonoBehaviour
 
   public void SetDamageMultiplier(float DmgMultiplier)
   {
-    if (base.gameObject.layer == LayerMask.NameToLayer("EnemyWeapon"))
+    if (gameObject.layer == LayerMask.NameToLayer("EnemyWeapon"))
     {
       Enemy component = T.parent.GetComponent<Enemy>();
       DamageMultiplier = DmgMultiplier * component.GetScaleMultiplier();
@@ -323,14 +323,14 @@ public class WieldedWeapon : MonoBehaviour
   public void ActivateElectricity()
   {
     GemBonusAnimObject.SetActive(true);
-    tk2dSprite component = base.gameObject.GetComponent<tk2dSprite>();
+    tk2dSprite component = gameObject.GetComponent<tk2dSprite>();
     component.color = ElectricityBonusColor;
   }
 
   public void DeactivateElectricity()
   {
     GemBonusAnimObject.SetActive(false);
-    base.gameObject.GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f);
+    gameObject.GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f);
   }
 
   public void ActivateSkullPower()
@@ -341,7 +341,7 @@ public class WieldedWeapon : MonoBehaviour
 
   public void DeactivateSkullPower()
   {
-    if ((bool)SkullPowerShine && !AlwaysUseSkullPower)
+    if (SkullPowerShine && !AlwaysUseSkullPower)
     {
       SkullPowerShine.SetActive(false);
       SetSkullBonusMultiplier(1f);
@@ -415,7 +415,7 @@ public class WieldedWeapon : MonoBehaviour
     }
     OwnSprite = GetComponent<tk2dSprite>();
     PropertiesScript = Camera.main.GetComponent<Properties>();
-    if ((double)T.parent.localScale.x < 1.0)
+    if (T.parent.localScale.x < 1f)
     {
       PropertiesScript.SetWeaponProperties(T.name, T.parent.name, this, DifficultyMultiplier, 0.7f);
     }
@@ -546,14 +546,14 @@ public class WieldedWeapon : MonoBehaviour
   public void ChangeSwingDirection()
   {
     AngVelDirectionMultiplier = -AngVelDirectionMultiplier;
-    T.localScale = new Vector3(0f - T.localScale.x, T.localScale.y, T.localScale.z);
-    if ((bool)TrailAnchor)
+    T.localScale = new Vector3(-T.localScale.x, T.localScale.y, T.localScale.z);
+    if (TrailAnchor)
     {
-      TrailAnchor.localScale = new Vector3(0f - TrailAnchor.localScale.x, TrailAnchor.localScale.y, TrailAnchor.localScale.z);
+      TrailAnchor.localScale = new Vector3(-TrailAnchor.localScale.x, TrailAnchor.localScale.y, TrailAnchor.localScale.z);
     }
     if (T.parent.tag == "Player" || T.parent.tag == "Player2")
     {
-      if ((bool)WeaponAudioScript)
+      if (WeaponAudioScript)
       {
         WeaponAudioScript.PlayStartSwinging();
       }
@@ -580,7 +580,7 @@ public class WieldedWeapon : MonoBehaviour
   {
     AngVelDirectionMultiplier = Mathf.Abs(AngVelDirectionMultiplier) * -1;
     T.localScale = new Vector3(Mathf.Abs(T.localScale.x), T.localScale.y, T.localScale.z);
-    if ((bool)TrailAnchor)
+    if (TrailAnchor)
     {
       TrailAnchor.localScale = new Vector3(Mathf.Abs(TrailAnchor.localScale.x), TrailAnchor.localScale.y, TrailAnchor.localScale.z);
     }
@@ -811,7 +811,7 @@ public class WieldedWeapon : MonoBehaviour
     if (Time.time <= ComboLatestHitTime + ComboWithinSeconds)
     {
       ComboHitsCounter += 1f;
-      if ((double)ComboHitsCounter > 2.0)
+      if (ComboHitsCounter > 2f)
       {
         if (GameMaster.GM.GetGameMode() != "vs")
         {
@@ -819,9 +819,9 @@ public class WieldedWeapon : MonoBehaviour
           ScoreUI.SUI.AddScore(num, position, true);
           BonusMessageHandler.BMH.SendNewMessage("COMBO!\n+" + num, position);
           WeaponAudioScript.PlayHappyYellSound();
-          if ((double)ComboHitsCounter == 3.0)
+          if (ComboHitsCounter == 3f)
           {
-            GameMaster.GM.AddComboHit(base.name);
+            GameMaster.GM.AddComboHit(name);
           }
         }
         else
@@ -829,7 +829,7 @@ public class WieldedWeapon : MonoBehaviour
           BonusMessageHandler.BMH.SendNewMessage("COMBO!", position);
         }
       }
-      if ((double)ComboHitsCounter > 5.0)
+      if (ComboHitsCounter > 5f)
       {
         ComboHitsCounter = 0f;
       }
@@ -848,17 +848,17 @@ public class WieldedWeapon : MonoBehaviour
       Vector3 position = new Vector3(hitPosition.x, hitPosition.y, 0f);
       if (GameMaster.GM.GetGameMode() != "vs")
       {
-        if ((double)damage > 60.0 + (double)DamageMultiplier * 110.0)
+        if (damage > 60.0 + DamageMultiplier * 110.0)
         {
           int num = 200;
           ScoreUI.SUI.AddScore(num, position, true);
           BonusMessageHandler.BMH.SendNewMessage("CRITICAL!!!\n+" + num, position);
           GameMaster.GM.ShakeFXOnHit(3f);
           WeaponAudioScript.PlayHappyYellSound();
-          GameMaster.GM.AddCriticalHit(base.name);
+          GameMaster.GM.AddCriticalHit(name);
         }
       }
-      else if ((double)damage > 30.0 + (double)DamageMultiplier * 110.0)
+      else if (damage > 30.0 + DamageMultiplier * 110.0)
       {
         BonusMessageHandler.BMH.SendNewMessage("CRITICAL!!!", position);
         WeaponAudioScript.PlayHappyYellSound();
@@ -870,7 +870,7 @@ public class WieldedWeapon : MonoBehaviour
   {
     float dmg = 0f;
     float num = 1f;
-    if (Other.collider.tag == "Arrow" && (bool)Other.collider.GetComponent<Arrow>())
+    if (Other.collider.tag == "Arrow" && Other.collider.GetComponent<Arrow>())
     {
       Other.collider.GetComponent<Arrow>().DestroyArrow();
       WeaponAudioScript.PlayWeaponOnWoodSound();
@@ -879,21 +879,21 @@ public class WieldedWeapon : MonoBehaviour
     if (Other.collider.tag == "Breakable" || Other.collider.tag == "Enemy" || Other.collider.tag == "Weapon" || Other.collider.tag == "Player" || Other.collider.tag == "Player2" || Other.collider.tag == "Head" || Other.collider.tag == "Boot")
     {
       dmg = GetComponent<Rigidbody2D>().velocity.sqrMagnitude;
-      if ((double)dmg < 50.0)
+      if (dmg < 50f)
       {
         dmg = 50f;
       }
-      else if ((double)dmg > 250.0)
+      else if (dmg > 250f)
       {
         dmg = 250f;
       }
       GameMaster.GM.AddDmg(T.name, dmg * DamageMultiplier);
       num = dmg * DamageMultiplier / 16f;
-      if ((double)num < 1.5)
+      if (num < 1.5f)
       {
         num = 1.5f;
       }
-      else if ((double)num > 3.0)
+      else if (num > 3f)
       {
         num = 3f;
       }
@@ -920,7 +920,7 @@ public class WieldedWeapon : MonoBehaviour
         SetHitParticleSystems(num, Other.contacts[0].point, true);
         WeaponAudioScript.PlayWeaponOnWeaponSound();
       }
-      component.TakeDamage(dmg * DamageMultiplier, dmg * PushForce / 2f, base.gameObject);
+      component.TakeDamage(dmg * DamageMultiplier, dmg * PushForce / 2f, gameObject);
     }
     else if (Other.collider.tag == "Enemy" && CanHitEnemies)
     {
@@ -932,7 +932,7 @@ public class WieldedWeapon : MonoBehaviour
         ComboChecker(Other.contacts[0].point);
         CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
       }
-      component2.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, false, true);
+      component2.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false, true);
       if (GemBonusActive)
       {
         StartCoroutine(component2.GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(4f));
@@ -955,7 +955,7 @@ public class WieldedWeapon : MonoBehaviour
           CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
         }
       }
-      component3.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, false);
+      component3.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false);
     }
     else if (Other.collider.tag == "Player2" && CanHitHero2)
     {
@@ -970,7 +970,7 @@ public class WieldedWeapon : MonoBehaviour
           CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
         }
       }
-      component4.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, false);
+      component4.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false);
     }
     else if (Other.collider.tag == "PinkKnight")
     {
@@ -980,7 +980,7 @@ public class WieldedWeapon : MonoBehaviour
         WeaponAudioScript.PlayWeaponOnHeroSound();
         SetHitParticleSystems(num, Other.contacts[0].point);
       }
-      component5.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, false);
+      component5.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false);
     }
     else if (Other.collider.tag == "Head" || Other.collider.tag == "Boot")
     {
@@ -997,7 +997,7 @@ public class WieldedWeapon : MonoBehaviour
           WeaponAudioScript.PlayWeaponOnHeroSound();
           SetHitParticleSystems(num, Other.contacts[0].point);
         }
-        component6.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, isHeadHit);
+        component6.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit);
       }
       else if (Other.collider.transform.parent.tag == "Player" && CanHitHero)
       {
@@ -1012,7 +1012,7 @@ public class WieldedWeapon : MonoBehaviour
             CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
           }
         }
-        component7.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, isHeadHit);
+        component7.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit);
       }
       else if (Other.collider.transform.parent.tag == "Player2" && CanHitHero2)
       {
@@ -1027,7 +1027,7 @@ public class WieldedWeapon : MonoBehaviour
             CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
           }
         }
-        component8.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, isHeadHit);
+        component8.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit);
       }
       else
       {
@@ -1055,7 +1055,7 @@ public class WieldedWeapon : MonoBehaviour
             }
           }
         }
-        component9.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, base.gameObject, isHeadHit, true);
+        component9.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit, true);
       }
     }
     else if (Other.collider.tag == "Weapon")
@@ -1089,7 +1089,7 @@ public class WieldedWeapon : MonoBehaviour
         WeaponAudioScript.PlayWeaponOnWeaponSound();
         if (GetComponent<Rigidbody2D>().angularVelocity != 0f)
         {
-          Other.transform.GetComponent<Rigidbody2D>().AddTorque((0f - GetComponent<Rigidbody2D>().angularVelocity) / GetComponent<Rigidbody2D>().angularVelocity * PushForce * 0.5f);
+          Other.transform.GetComponent<Rigidbody2D>().AddTorque(-GetComponent<Rigidbody2D>().angularVelocity / GetComponent<Rigidbody2D>().angularVelocity * PushForce * 0.5f);
         }
         if (GameMaster.GM.GetGameMode() == "vs")
         {
@@ -1100,7 +1100,7 @@ public class WieldedWeapon : MonoBehaviour
       {
         if (GetComponent<Rigidbody2D>().angularVelocity != 0f)
         {
-          Other.transform.GetComponent<Rigidbody2D>().AddTorque((0f - GetComponent<Rigidbody2D>().angularVelocity) / GetComponent<Rigidbody2D>().angularVelocity * PushForce * 0.5f);
+          Other.transform.GetComponent<Rigidbody2D>().AddTorque(-GetComponent<Rigidbody2D>().angularVelocity / GetComponent<Rigidbody2D>().angularVelocity * PushForce * 0.5f);
         }
         if (GameMaster.GM.GetGameMode() == "vs")
         {
