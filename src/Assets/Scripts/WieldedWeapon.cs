@@ -216,30 +216,30 @@ public class WieldedWeapon : MonoBehaviour
 
   public void ChangeWeaponSprite()
   {
-    string text = string.Empty;
+    string UpgradeSuffix = "";
     if (WeaponUpgradeLevel == 2)
     {
-      text = "+";
+      UpgradeSuffix = "+";
     }
     else if (WeaponUpgradeLevel == 3)
     {
-      text = "++";
+      UpgradeSuffix = "++";
     }
     if (T.name == "Axe")
     {
-      GetComponent<tk2dSprite>().SetSprite("axe" + text);
+      GetComponent<tk2dSprite>().SetSprite("axe" + UpgradeSuffix);
     }
     else if (T.name == "BroadSword")
     {
-      GetComponent<tk2dSprite>().SetSprite("broadsword" + text);
+      GetComponent<tk2dSprite>().SetSprite("broadsword" + UpgradeSuffix);
     }
     else if (T.name == "Scimitar")
     {
-      GetComponent<tk2dSprite>().SetSprite("scimitar" + text);
+      GetComponent<tk2dSprite>().SetSprite("scimitar" + UpgradeSuffix);
     }
     else if (T.name == "TwinBlade")
     {
-      GetComponent<tk2dSprite>().SetSprite("twinblade" + text);
+      GetComponent<tk2dSprite>().SetSprite("twinblade" + UpgradeSuffix);
     }
   }
 
@@ -302,8 +302,7 @@ public class WieldedWeapon : MonoBehaviour
   {
     if (gameObject.layer == LayerMask.NameToLayer("EnemyWeapon"))
     {
-      Enemy component = T.parent.GetComponent<Enemy>();
-      DamageMultiplier = DmgMultiplier * component.GetScaleMultiplier();
+      DamageMultiplier = DmgMultiplier * T.parent.GetComponent<Enemy>().GetScaleMultiplier();
     }
     else if (GameMaster.GM.GetGameMode() == "2p")
     {
@@ -323,8 +322,7 @@ public class WieldedWeapon : MonoBehaviour
   public void ActivateElectricity()
   {
     GemBonusAnimObject.SetActive(true);
-    tk2dSprite component = gameObject.GetComponent<tk2dSprite>();
-    component.color = ElectricityBonusColor;
+    gameObject.GetComponent<tk2dSprite>().color = ElectricityBonusColor;
   }
 
   public void DeactivateElectricity()
@@ -442,63 +440,57 @@ public class WieldedWeapon : MonoBehaviour
     {
       Trail.enabled = false;
     }
-    GameObject gameObject = GameObject.Find("SmokeParticlesParent");
-    SmokeParticleSystems = new ParticleSystem[gameObject.transform.childCount];
-    ParticleSystem[] componentsInChildren = gameObject.GetComponentsInChildren<ParticleSystem>();
-    foreach (ParticleSystem particleSystem in componentsInChildren)
+    GameObject SmokeParticlesParent = GameObject.Find("SmokeParticlesParent");
+    SmokeParticleSystems = new ParticleSystem[SmokeParticlesParent.transform.childCount];
+    foreach (ParticleSystem PS in SmokeParticlesParent.GetComponentsInChildren<ParticleSystem>())
     {
-      SmokeParticleSystems[SmokeParticleSystemsIndex] = particleSystem;
-      particleSystem.enableEmission = false;
+      SmokeParticleSystems[SmokeParticleSystemsIndex] = PS;
+      PS.enableEmission = false;
       SmokeParticleSystemsIndex++;
     }
     SmokeParticleSystemsIndex = 0;
-    GameObject gameObject2 = GameObject.Find("ExplosionParticlesParent");
-    ExplosionParticleSystems = new ParticleSystem[gameObject2.transform.childCount];
-    ParticleSystem[] componentsInChildren2 = gameObject2.GetComponentsInChildren<ParticleSystem>();
-    foreach (ParticleSystem particleSystem2 in componentsInChildren2)
+    GameObject ExplosionParticlesParent = GameObject.Find("ExplosionParticlesParent");
+    ExplosionParticleSystems = new ParticleSystem[ExplosionParticlesParent.transform.childCount];
+    foreach (ParticleSystem PS in ExplosionParticlesParent.GetComponentsInChildren<ParticleSystem>())
     {
-      ExplosionParticleSystems[ExplosionParticleSystemsIndex] = particleSystem2;
-      particleSystem2.enableEmission = false;
+      ExplosionParticleSystems[ExplosionParticleSystemsIndex] = PS;
+      PS.enableEmission = false;
       ExplosionParticleSystemsIndex++;
     }
     ExplosionParticleSystemsIndex = 0;
-    GameObject gameObject3 = GameObject.Find("ElectrixplosionParticlesParent");
-    ElectrixplosionParticleSystems = new ParticleSystem[gameObject3.transform.childCount];
-    ParticleSystem[] componentsInChildren3 = gameObject3.GetComponentsInChildren<ParticleSystem>();
-    foreach (ParticleSystem particleSystem3 in componentsInChildren3)
+    GameObject ElectrixplosionParticlesParent = GameObject.Find("ElectrixplosionParticlesParent");
+    ElectrixplosionParticleSystems = new ParticleSystem[ElectrixplosionParticlesParent.transform.childCount];
+    foreach (ParticleSystem PS in ElectrixplosionParticlesParent.GetComponentsInChildren<ParticleSystem>())
     {
-      ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex] = particleSystem3;
-      particleSystem3.enableEmission = false;
+      ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex] = PS;
+      PS.enableEmission = false;
       ElectrixplosionParticleSystemsIndex++;
     }
     ElectrixplosionParticleSystemsIndex = 0;
-    GameObject gameObject4 = GameObject.Find("SparkParticlesParent");
-    SparkParticleSystems = new ParticleSystem[gameObject4.transform.childCount];
-    ParticleSystem[] componentsInChildren4 = gameObject4.GetComponentsInChildren<ParticleSystem>();
-    foreach (ParticleSystem particleSystem4 in componentsInChildren4)
+    GameObject SparkParticlesParent = GameObject.Find("SparkParticlesParent");
+    SparkParticleSystems = new ParticleSystem[SparkParticlesParent.transform.childCount];
+    foreach (ParticleSystem PS in SparkParticlesParent.GetComponentsInChildren<ParticleSystem>())
     {
-      SparkParticleSystems[SparkParticleSystemsIndex] = particleSystem4;
-      particleSystem4.enableEmission = false;
+      SparkParticleSystems[SparkParticleSystemsIndex] = PS;
+      PS.enableEmission = false;
       SparkParticleSystemsIndex++;
     }
     SparkParticleSystemsIndex = 0;
-    GameObject gameObject5 = GameObject.Find("ShatterParticlesParent");
-    ShatterParticleSystems = new ParticleSystem[gameObject5.transform.childCount];
-    ParticleSystem[] componentsInChildren5 = gameObject5.GetComponentsInChildren<ParticleSystem>();
-    foreach (ParticleSystem particleSystem5 in componentsInChildren5)
+    GameObject ShatterParticlesParent = GameObject.Find("ShatterParticlesParent");
+    ShatterParticleSystems = new ParticleSystem[ShatterParticlesParent.transform.childCount];
+    foreach (ParticleSystem PS in ShatterParticlesParent.GetComponentsInChildren<ParticleSystem>())
     {
-      ShatterParticleSystems[ShatterParticleSystemsIndex] = particleSystem5;
-      particleSystem5.enableEmission = false;
+      ShatterParticleSystems[ShatterParticleSystemsIndex] = PS;
+      PS.enableEmission = false;
       ShatterParticleSystemsIndex++;
     }
     ShatterParticleSystemsIndex = 0;
-    GameObject gameObject6 = GameObject.Find("PowerUpParticlesParent");
-    PowerUpParticleSystems = new ParticleSystem[gameObject6.transform.childCount];
-    ParticleSystem[] componentsInChildren6 = gameObject6.GetComponentsInChildren<ParticleSystem>();
-    foreach (ParticleSystem particleSystem6 in componentsInChildren6)
+    GameObject PowerUpParticlesParent = GameObject.Find("PowerUpParticlesParent");
+    PowerUpParticleSystems = new ParticleSystem[PowerUpParticlesParent.transform.childCount];
+    foreach (ParticleSystem PS in PowerUpParticlesParent.GetComponentsInChildren<ParticleSystem>())
     {
-      PowerUpParticleSystems[PowerUpParticleSystemsIndex] = particleSystem6;
-      particleSystem6.enableEmission = false;
+      PowerUpParticleSystems[PowerUpParticleSystemsIndex] = PS;
+      PS.enableEmission = false;
       PowerUpParticleSystemsIndex++;
     }
     PowerUpParticleSystemsIndex = 0;
@@ -520,8 +512,7 @@ public class WieldedWeapon : MonoBehaviour
 
   public void ActivateWeaponTrail()
   {
-    TrailRenderer[] componentsInChildren = T.GetComponentsInChildren<TrailRenderer>();
-    foreach (TrailRenderer trailRenderer in componentsInChildren)
+    foreach (TrailRenderer trailRenderer in T.GetComponentsInChildren<TrailRenderer>())
     {
       trailRenderer.time = TrailTime;
       trailRenderer.enabled = true;
@@ -530,8 +521,7 @@ public class WieldedWeapon : MonoBehaviour
 
   public void DeactivateWeaponTrail()
   {
-    TrailRenderer[] componentsInChildren = T.GetComponentsInChildren<TrailRenderer>();
-    foreach (TrailRenderer trailRenderer in componentsInChildren)
+    foreach (TrailRenderer trailRenderer in T.GetComponentsInChildren<TrailRenderer>())
     {
       trailRenderer.time = 0f;
       trailRenderer.enabled = false;
@@ -815,9 +805,9 @@ public class WieldedWeapon : MonoBehaviour
       {
         if (GameMaster.GM.GetGameMode() != "vs")
         {
-          int num = Mathf.CeilToInt(25f + 25f * ComboHitsCounter);
-          ScoreUI.SUI.AddScore(num, position, true);
-          BonusMessageHandler.BMH.SendNewMessage("COMBO!\n+" + num, position);
+          int ComboScore = Mathf.CeilToInt(25f + 25f * ComboHitsCounter);
+          ScoreUI.SUI.AddScore(ComboScore, position, true);
+          BonusMessageHandler.BMH.SendNewMessage("COMBO!\n+" + ComboScore, position);
           WeaponAudioScript.PlayHappyYellSound();
           if (ComboHitsCounter == 3f)
           {
@@ -850,9 +840,8 @@ public class WieldedWeapon : MonoBehaviour
       {
         if (damage > 60.0 + DamageMultiplier * 110.0)
         {
-          int num = 200;
-          ScoreUI.SUI.AddScore(num, position, true);
-          BonusMessageHandler.BMH.SendNewMessage("CRITICAL!!!\n+" + num, position);
+          ScoreUI.SUI.AddScore(200, position, true);
+          BonusMessageHandler.BMH.SendNewMessage("CRITICAL!!!\n+200", position);
           GameMaster.GM.ShakeFXOnHit(3f);
           WeaponAudioScript.PlayHappyYellSound();
           GameMaster.GM.AddCriticalHit(name);
@@ -869,7 +858,7 @@ public class WieldedWeapon : MonoBehaviour
   private void OnCollisionEnter2D(Collision2D Other)
   {
     float dmg = 0f;
-    float num = 1f;
+    float EffectScale = 1f;
     if (Other.collider.tag == "Arrow" && Other.collider.GetComponent<Arrow>())
     {
       Other.collider.GetComponent<Arrow>().DestroyArrow();
@@ -888,14 +877,14 @@ public class WieldedWeapon : MonoBehaviour
         dmg = 250f;
       }
       GameMaster.GM.AddDmg(T.name, dmg * DamageMultiplier);
-      num = dmg * DamageMultiplier / 16f;
-      if (num < 1.5f)
+      EffectScale = dmg * DamageMultiplier / 16f;
+      if (EffectScale < 1.5f)
       {
-        num = 1.5f;
+        EffectScale = 1.5f;
       }
-      else if (num > 3f)
+      else if (EffectScale > 3f)
       {
-        num = 3f;
+        EffectScale = 3f;
       }
     }
     if (Other.collider.gameObject.layer == LayerMask.NameToLayer("Ground"))
@@ -904,83 +893,83 @@ public class WieldedWeapon : MonoBehaviour
     }
     else if (Other.collider.tag == "Breakable")
     {
-      Breakable component = Other.gameObject.GetComponent<Breakable>();
-      if (!component.GetTakingDamage() && component.name != "Skull" && component.name != "Ball")
+      Breakable BreakableScript = Other.gameObject.GetComponent<Breakable>();
+      if (!BreakableScript.GetTakingDamage() && BreakableScript.name != "Skull" && BreakableScript.name != "Ball")
       {
         WeaponAudioScript.PlayWeaponOnWoodSound();
         StartCoroutine(EmitShatterParticles(Other.contacts[0].point));
       }
-      else if (component.name == "Skull" && !component.GetTakingDamage() && T.parent.tag != "Enemy")
+      else if (BreakableScript.name == "Skull" && !BreakableScript.GetTakingDamage() && T.parent.tag != "Enemy")
       {
-        SetHitParticleSystems(num, Other.contacts[0].point, true);
+        SetHitParticleSystems(EffectScale, Other.contacts[0].point, true);
         WeaponAudioScript.PlayWeaponOnWoodSound();
       }
-      else if (component.name == "Ball" && !component.GetTakingDamage() && T.parent.tag != "Enemy")
+      else if (BreakableScript.name == "Ball" && !BreakableScript.GetTakingDamage() && T.parent.tag != "Enemy")
       {
-        SetHitParticleSystems(num, Other.contacts[0].point, true);
+        SetHitParticleSystems(EffectScale, Other.contacts[0].point, true);
         WeaponAudioScript.PlayWeaponOnWeaponSound();
       }
-      component.TakeDamage(dmg * DamageMultiplier, dmg * PushForce / 2f, gameObject);
+      BreakableScript.TakeDamage(dmg * DamageMultiplier, dmg * PushForce / 2f, gameObject);
     }
     else if (Other.collider.tag == "Enemy" && CanHitEnemies)
     {
-      Enemy component2 = Other.gameObject.GetComponent<Enemy>();
-      if (!component2.GetTakingDamage())
+      Enemy EnemyScript = Other.gameObject.GetComponent<Enemy>();
+      if (!EnemyScript.GetTakingDamage())
       {
-        WeaponAudioScript.PlayWeaponOnSkeletonSound(component2.transform.localScale.x);
-        SetHitParticleSystems(num, Other.contacts[0].point);
+        WeaponAudioScript.PlayWeaponOnSkeletonSound(EnemyScript.transform.localScale.x);
+        SetHitParticleSystems(EffectScale, Other.contacts[0].point);
         ComboChecker(Other.contacts[0].point);
         CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
       }
-      component2.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false, true);
+      EnemyScript.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false, true);
       if (GemBonusActive)
       {
-        StartCoroutine(component2.GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(4f));
+        StartCoroutine(EnemyScript.GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(4f));
       }
       else
       {
-        StartCoroutine(component2.GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(3f));
+        StartCoroutine(EnemyScript.GetWeaponWieldedByEnemyScript().StopSwingingForAWhile(3f));
       }
     }
     else if (Other.collider.tag == "Player" && CanHitHero)
     {
-      Hero component3 = Other.gameObject.GetComponent<Hero>();
-      if (!component3.GetTakingDamage())
+      Hero HeroScript = Other.gameObject.GetComponent<Hero>();
+      if (!HeroScript.GetTakingDamage())
       {
         WeaponAudioScript.PlayWeaponOnHeroSound();
-        SetHitParticleSystems(num, Other.contacts[0].point);
+        SetHitParticleSystems(EffectScale, Other.contacts[0].point);
         if (GameMaster.GM.GetGameMode() == "vs")
         {
           ComboChecker(Other.contacts[0].point);
           CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
         }
       }
-      component3.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false);
+      HeroScript.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false);
     }
     else if (Other.collider.tag == "Player2" && CanHitHero2)
     {
-      Hero component4 = Other.gameObject.GetComponent<Hero>();
-      if (!component4.GetTakingDamage())
+      Hero HeroScript = Other.gameObject.GetComponent<Hero>();
+      if (!HeroScript.GetTakingDamage())
       {
         WeaponAudioScript.PlayWeaponOnHeroSound();
-        SetHitParticleSystems(num, Other.contacts[0].point);
+        SetHitParticleSystems(EffectScale, Other.contacts[0].point);
         if (GameMaster.GM.GetGameMode() == "vs")
         {
           ComboChecker(Other.contacts[0].point);
           CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
         }
       }
-      component4.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false);
+      HeroScript.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false);
     }
     else if (Other.collider.tag == "PinkKnight")
     {
-      PinkKnight component5 = Other.gameObject.GetComponent<PinkKnight>();
-      if (!component5.GetTakingDamage())
+      PinkKnight PinkKnightScript = Other.gameObject.GetComponent<PinkKnight>();
+      if (!PinkKnightScript.GetTakingDamage())
       {
         WeaponAudioScript.PlayWeaponOnHeroSound();
-        SetHitParticleSystems(num, Other.contacts[0].point);
+        SetHitParticleSystems(EffectScale, Other.contacts[0].point);
       }
-      component5.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false);
+      PinkKnightScript.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, false);
     }
     else if (Other.collider.tag == "Head" || Other.collider.tag == "Boot")
     {
@@ -991,59 +980,59 @@ public class WieldedWeapon : MonoBehaviour
       }
       if (Other.collider.transform.parent.tag == "PinkKnight")
       {
-        PinkKnight component6 = Other.transform.parent.gameObject.GetComponent<PinkKnight>();
-        if (!component6.GetTakingDamage())
+        PinkKnight PinkKnightScript = Other.transform.parent.gameObject.GetComponent<PinkKnight>();
+        if (!PinkKnightScript.GetTakingDamage())
         {
           WeaponAudioScript.PlayWeaponOnHeroSound();
-          SetHitParticleSystems(num, Other.contacts[0].point);
+          SetHitParticleSystems(EffectScale, Other.contacts[0].point);
         }
-        component6.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit);
+        PinkKnightScript.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit);
       }
       else if (Other.collider.transform.parent.tag == "Player" && CanHitHero)
       {
-        Hero component7 = Other.transform.parent.gameObject.GetComponent<Hero>();
-        if (!component7.GetTakingDamage())
+        Hero HeroScript = Other.transform.parent.gameObject.GetComponent<Hero>();
+        if (!HeroScript.GetTakingDamage())
         {
           WeaponAudioScript.PlayWeaponOnHeroSound();
-          SetHitParticleSystems(num, Other.contacts[0].point);
+          SetHitParticleSystems(EffectScale, Other.contacts[0].point);
           if (GameMaster.GM.GetGameMode() == "vs")
           {
             ComboChecker(Other.contacts[0].point);
             CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
           }
         }
-        component7.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit);
+        HeroScript.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit);
       }
       else if (Other.collider.transform.parent.tag == "Player2" && CanHitHero2)
       {
-        Hero component8 = Other.transform.parent.gameObject.GetComponent<Hero>();
-        if (!component8.GetTakingDamage())
+        Hero HeroScript = Other.transform.parent.gameObject.GetComponent<Hero>();
+        if (!HeroScript.GetTakingDamage())
         {
           WeaponAudioScript.PlayWeaponOnHeroSound();
-          SetHitParticleSystems(num, Other.contacts[0].point);
+          SetHitParticleSystems(EffectScale, Other.contacts[0].point);
           if (GameMaster.GM.GetGameMode() == "vs")
           {
             ComboChecker(Other.contacts[0].point);
             CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
           }
         }
-        component8.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit);
+        HeroScript.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit);
       }
       else
       {
-        if (!(Other.collider.transform.parent.tag == "Enemy") || !CanHitEnemies)
+        if (Other.collider.transform.parent.tag != "Enemy" || !CanHitEnemies)
         {
           return;
         }
-        Enemy component9 = Other.transform.parent.gameObject.GetComponent<Enemy>();
-        component9.SetHasBeenHitByAPlayer();
-        if (!component9.GetTakingDamage())
+        Enemy EnemyScript = Other.transform.parent.gameObject.GetComponent<Enemy>();
+        EnemyScript.SetHasBeenHitByAPlayer();
+        if (!EnemyScript.GetTakingDamage())
         {
-          WeaponAudioScript.PlayWeaponOnSkeletonSound(component9.transform.localScale.x);
-          SetHitParticleSystems(num, Other.contacts[0].point);
+          WeaponAudioScript.PlayWeaponOnSkeletonSound(EnemyScript.transform.localScale.x);
+          SetHitParticleSystems(EffectScale, Other.contacts[0].point);
           ComboChecker(Other.contacts[0].point);
           CheckForCriticalStrikes(dmg * DamageMultiplier, Other.contacts[0].point);
-          if (!component9.GetIsBoss())
+          if (!EnemyScript.GetIsBoss())
           {
             if (GemBonusActive)
             {
@@ -1055,27 +1044,27 @@ public class WieldedWeapon : MonoBehaviour
             }
           }
         }
-        component9.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit, true);
+        EnemyScript.TakeDamage(dmg * DamageMultiplier, dmg * PushForce, gameObject, isHeadHit, true);
       }
     }
     else if (Other.collider.tag == "Weapon")
     {
-      float num2 = 350f + PushForce * 10f;
+      float WeaponClashForce = 350f + PushForce * 10f;
       if (Other.collider.transform.parent.tag == "Enemy" && CanHitEnemies)
       {
         WeaponAudioScript.PlayWeaponOnWeaponSound();
-        Enemy component10 = Other.collider.transform.parent.GetComponent<Enemy>();
-        component10.SetHasBeenHitByAPlayer();
-        if (!component10.GetIsBoss())
+        Enemy EnemyScript = Other.collider.transform.parent.GetComponent<Enemy>();
+        EnemyScript.SetHasBeenHitByAPlayer();
+        if (!EnemyScript.GetIsBoss())
         {
           if (GemBonusActive)
           {
-            StartCoroutine(component10.LowerMassForSeconds(0.55f - PushForce / 90f, 0.15f));
+            StartCoroutine(EnemyScript.LowerMassForSeconds(0.55f - PushForce / 90f, 0.15f));
             StartCoroutine(Other.transform.GetComponent<WieldedWeapon>().StopSwingingForAWhile(1.5f + PushForce / 90f));
           }
           else
           {
-            StartCoroutine(component10.LowerMassForSeconds(0.6f - PushForce / 90f, 0.15f));
+            StartCoroutine(EnemyScript.LowerMassForSeconds(0.6f - PushForce / 90f, 0.15f));
             StartCoroutine(Other.transform.GetComponent<WieldedWeapon>().StopSwingingForAWhile(1.1f + PushForce / 90f));
           }
         }
@@ -1093,7 +1082,7 @@ public class WieldedWeapon : MonoBehaviour
         }
         if (GameMaster.GM.GetGameMode() == "vs")
         {
-          Other.transform.GetComponent<Rigidbody2D>().AddForce(GetComponent<Rigidbody2D>().velocity.normalized * GetComponent<Rigidbody2D>().velocity.sqrMagnitude * PushForce * 0.1f + GetComponent<Rigidbody2D>().velocity.normalized * num2);
+          Other.transform.GetComponent<Rigidbody2D>().AddForce(GetComponent<Rigidbody2D>().velocity.normalized * GetComponent<Rigidbody2D>().velocity.sqrMagnitude * PushForce * 0.1f + GetComponent<Rigidbody2D>().velocity.normalized * WeaponClashForce);
         }
       }
       else if (Other.collider.transform.parent.tag == "Player")
@@ -1104,10 +1093,10 @@ public class WieldedWeapon : MonoBehaviour
         }
         if (GameMaster.GM.GetGameMode() == "vs")
         {
-          Other.transform.GetComponent<Rigidbody2D>().AddForce(GetComponent<Rigidbody2D>().velocity.normalized * GetComponent<Rigidbody2D>().velocity.sqrMagnitude * PushForce * 0.1f + GetComponent<Rigidbody2D>().velocity.normalized * num2);
+          Other.transform.GetComponent<Rigidbody2D>().AddForce(GetComponent<Rigidbody2D>().velocity.normalized * GetComponent<Rigidbody2D>().velocity.sqrMagnitude * PushForce * 0.1f + GetComponent<Rigidbody2D>().velocity.normalized * WeaponClashForce);
         }
       }
-      StartCoroutine(EmitSparkParticles(Other.contacts[0].point, num));
+      StartCoroutine(EmitSparkParticles(Other.contacts[0].point, EffectScale));
     }
   }
 }
