@@ -162,8 +162,8 @@ public class CameraMovement : MonoBehaviour {
         else
         {
             float distanceBetweenPlayers = Vector3.Distance(HeroObject.transform.position, Hero2Object.transform.position);
-            Vector3 ObjectBetweenPlayers = Vector3.Normalize((Hero2Object.transform.position - HeroObject.transform.position)); // TO KNOW IN WHAT DIRECTION THE OBJECT BETWEEN PLAYERS IS
-            Vector3 originBetweenPlayers = ObjectBetweenPlayers * (distanceBetweenPlayers / 2) + HeroObject.transform.position;
+            Vector3 DirectionBetweenPlayers = Vector3.Normalize((Hero2Object.transform.position - HeroObject.transform.position)); // TO KNOW IN WHAT DIRECTION THE OBJECT BETWEEN PLAYERS IS
+            Vector3 originBetweenPlayers = DirectionBetweenPlayers * (distanceBetweenPlayers / 2) + HeroObject.transform.position;
 
             Vector3 point = GetComponent<Camera>().WorldToViewportPoint(originBetweenPlayers + CamFollowOffset);
             Vector3 delta = originBetweenPlayers + CamFollowOffset - GetComponent<Camera>().ViewportToWorldPoint(new Vector3(0.5f, 0.5f, point.z));

@@ -72,10 +72,10 @@ public class LauncherHandler : MonoBehaviour {
 
 		if (PlayerPrefs.HasKey("SoundFXOn")) {
 			if (!PlayerPrefsX.GetBool("SoundFXOn")) {
-				AudioSource[] tempArray = CollectablesLauncher.GetComponents<AudioSource>();
+				AudioSource[] CollectablesSounds = CollectablesLauncher.GetComponents<AudioSource>();
 
-				for (int i = 0; i < tempArray.Length; i++) {
-					tempArray[i].volume = 0;
+				for (int i = 0; i < CollectablesSounds.Length; i++) {
+					CollectablesSounds[i].volume = 0;
 				}
 			}
 		}

@@ -52,7 +52,7 @@ public class StartCounter : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (CounterStarted && (bool)GameMaster.GM)  CounterHandler();
+        if (CounterStarted && GameMaster.GM)  CounterHandler();
     }
 
     public void StartStartCounter()

@@ -73,9 +73,9 @@ public class PinkKnight : MonoBehaviour
         {
             HingeJoint.enabled = true;
         }
-        foreach (SpringJoint2D HingeJoint in transform.GetComponentsInChildren<SpringJoint2D>())
+        foreach (SpringJoint2D SpringJoint in transform.GetComponentsInChildren<SpringJoint2D>())
         {
-            HingeJoint.enabled = true;
+            SpringJoint.enabled = true;
         }
     }
 

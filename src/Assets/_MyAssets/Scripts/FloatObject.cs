@@ -41,11 +41,11 @@ public class FloatObject : MonoBehaviour {
 		{
 			if(i % 2 == 0)
 			{
-				CurrentBuoyancyPointPosition = new Vector3(BuoyancyCentreOffset.x + (float)i / DividePosChangeBy, BuoyancyCentreOffset.y, BuoyancyCentreOffset.z);
+				CurrentBuoyancyPointPosition = new Vector3(BuoyancyCentreOffset.x + i / DividePosChangeBy, BuoyancyCentreOffset.y, BuoyancyCentreOffset.z);
 			}
 			else
 			{
-				CurrentBuoyancyPointPosition = new Vector3(BuoyancyCentreOffset.x - (float)i / DividePosChangeBy, BuoyancyCentreOffset.y, BuoyancyCentreOffset.z);
+				CurrentBuoyancyPointPosition = new Vector3(BuoyancyCentreOffset.x - i / DividePosChangeBy, BuoyancyCentreOffset.y, BuoyancyCentreOffset.z);
 			}
 			
 			Vector3 PointInWorld = T.position + T.TransformDirection(CurrentBuoyancyPointPosition);
