@@ -1,4 +1,4 @@
-// J28-J33: camera, music and sound, the level look, the campaign ending, achievements and the developer aids.
+// Camera, music and sound, the level look, the campaign ending, achievements and the developer aids.
 using System.Linq;
 using UnityEngine;
 using Xunit;

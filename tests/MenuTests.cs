@@ -1,4 +1,4 @@
-// J1-J10: the intro and the main menu, driven through the example's scenes.
+// The intro and the main menu, driven through the example's scenes.
 using UnityEngine;
 using Xunit;
 

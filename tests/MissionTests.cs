@@ -1,4 +1,4 @@
-// J11-J22: a campaign mission in "GamePlayLevels", driven with keys and contacts through the example.
+// A campaign mission in "GamePlayLevels", driven with keys and contacts through the example.
 using System.Linq;
 using UnityEngine;
 using Xunit;

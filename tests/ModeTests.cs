@@ -1,4 +1,4 @@
-// J23-J27: containers and pickups, hazards, survival, the duel and the ball game, through the example.
+// Containers and pickups, hazards, survival, the duel and the ball game, through the example.
 using System.Linq;
 using UnityEngine;
 using Xunit;
