@@ -255,7 +255,7 @@ public class WieldedWeapon : MonoBehaviour
         SetPushForce(PushForceOriginal * gemBonusMultiplier + 10f);
         StartCoroutine(EmitPowerUpParticles(T.position, 0.5f));
         StartCoroutine(EmitElectrixplosionParticles(T.position, 2f, 0.3f));
-        StartCoroutine(EmitSmokeParticles(T.position, 1f, default(Color), 0.3f));
+        StartCoroutine(EmitSmokeParticles(T.position, 1f));
         WeaponAudioScript.PlayShockSound();
       }
       else
@@ -612,19 +612,19 @@ public class WieldedWeapon : MonoBehaviour
     if (GemBonusActive)
     {
       WeaponAudioScript.PlayShockSound();
-      StartCoroutine(EmitSmokeParticles(pointOfContact, effectScale, default(Color), 0.3f));
+      StartCoroutine(EmitSmokeParticles(pointOfContact, effectScale));
       StartCoroutine(EmitElectrixplosionParticles(pointOfContact, effectScale));
     }
     else if (SkullBonusActive || forceFireEffect)
     {
       WeaponAudioScript.PlayShockSound();
-      StartCoroutine(EmitSmokeParticles(pointOfContact, effectScale, default(Color), 0.3f));
+      StartCoroutine(EmitSmokeParticles(pointOfContact, effectScale));
       StartCoroutine(EmitExplosionParticles(pointOfContact, effectScale));
     }
     else
     {
       StartCoroutine(EmitSparkParticles(pointOfContact, effectScale));
-      StartCoroutine(EmitSmokeParticles(pointOfContact, effectScale, default(Color), 0.3f));
+      StartCoroutine(EmitSmokeParticles(pointOfContact, effectScale));
     }
   }
 
