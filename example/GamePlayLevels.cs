@@ -429,7 +429,7 @@ namespace CloudKnights.Example
             {
                 GameObject gold = Sprite<tk2dSprite>("GoldFlowSprite", flow).gameObject;
                 gold.Add<Rigidbody>();
-                gold.Add<Collider>();
+                gold.Add<BoxCollider>();
                 gold.Add<GoldFlowSprite>();
             }
             flow.Add<SpriteFlow>();

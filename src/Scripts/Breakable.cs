@@ -206,13 +206,13 @@ public class Breakable : MonoBehaviour {
                 }
                 else if (ChanceOfItemsDropping < 2f)
                 {
-                    if (ChanceOfItemsDropping < 1f)
+                    if (ChanceOfItemsDropping < 1.33f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GemBig", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "HeartBig", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GoldSmall", 1);
                     }
-                    else if (ChanceOfItemsDropping < 1f)
+                    else if (ChanceOfItemsDropping < 1.67f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "HeartBig", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GemSmall", 1);
@@ -227,13 +227,13 @@ public class Breakable : MonoBehaviour {
                 }
                 else if (ChanceOfItemsDropping < 3f)
                 {
-                    if (ChanceOfItemsDropping < 2f)
+                    if (ChanceOfItemsDropping < 2.33f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GemBig", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "HeartSmall", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GoldSmall", 1);
                     }
-                    else if (ChanceOfItemsDropping < 2f)
+                    else if (ChanceOfItemsDropping < 2.67f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "HeartBig", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GemSmall", 1);
@@ -248,27 +248,27 @@ public class Breakable : MonoBehaviour {
                 }
                 else if (ChanceOfItemsDropping < 4f)
                 {
-                    if (ChanceOfItemsDropping < 3f)
+                    if (ChanceOfItemsDropping < 3.17f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GemBig", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GoldSmall", 1);
                     }
-                    else if (ChanceOfItemsDropping < 3f)
+                    else if (ChanceOfItemsDropping < 3.33f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GemBig", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "HeartSmall", 1);
                     }
-                    else if (ChanceOfItemsDropping < 3f)
+                    else if (ChanceOfItemsDropping < 3.5f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "HeartBig", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GoldSmall", 1);
                     }
-                    else if (ChanceOfItemsDropping < 3f)
+                    else if (ChanceOfItemsDropping < 3.67f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "HeartBig", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GemSmall", 1);
                     }
-                    else if (ChanceOfItemsDropping < 3f)
+                    else if (ChanceOfItemsDropping < 3.83f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GoldBig", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "HeartSmall", 1);
@@ -281,12 +281,12 @@ public class Breakable : MonoBehaviour {
                 }
                 else if (ChanceOfItemsDropping < 5f)
                 {
-                    if (ChanceOfItemsDropping < 4f)
+                    if (ChanceOfItemsDropping < 4.33f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "HeartSmall", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GoldSmall", 1);
                     }
-                    else if (ChanceOfItemsDropping < 4f)
+                    else if (ChanceOfItemsDropping < 4.67f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "HeartSmall", 1);
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GemSmall", 1);
@@ -299,11 +299,11 @@ public class Breakable : MonoBehaviour {
                 }
                 else if (ChanceOfItemsDropping < 6f)
                 {
-                    if (ChanceOfItemsDropping < 5f)
+                    if (ChanceOfItemsDropping < 5.33f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "HeartSmall", 1);
                     }
-                    else if (ChanceOfItemsDropping < 5f)
+                    else if (ChanceOfItemsDropping < 5.67f)
                     {
                         CollectablesLauncher.LaunchNextProjectile(this.transform.position, false, "GemSmall", 1);
                     }

@@ -30,6 +30,10 @@ public class CameraShake : MonoBehaviour {
             T.rotation = Quaternion.AngleAxis(originRotationVector.z + Random.Range(-shake_intensity, shake_intensity) * 0.2f, Vector3.forward);
             T.position = new Vector3(pos.x, pos.y, OriginalPos.z);
             shake_intensity -= shake_decay;
+            if (shake_intensity <= 0)
+            {
+                T.rotation = originRotation;
+            }
         }
     }
 
@@ -38,7 +42,7 @@ public class CameraShake : MonoBehaviour {
     {
         originPosition = T.position;
         originRotation = Quaternion.AngleAxis(0f, Vector3.forward);
-        shake_intensity = 0.05f;
+        shake_intensity = 0.05f * shakeMultiplier;
         shake_decay = 0.01f;
         CamScript.ZoomFactor += 0.035f;
     }

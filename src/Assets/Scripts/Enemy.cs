@@ -85,6 +85,7 @@ public class Enemy : MonoBehaviour
 	private bool MassLowered = false;
 	private Rigidbody2D[] RigidbodiesArray;
 	private float[] OriginalRBMasses;
+	private float[] TypeRBMasses;
 
 	private bool HasBeenHitByAPlayer = false;
 
@@ -270,12 +271,13 @@ public class Enemy : MonoBehaviour
 		}
 
 		T.localScale = new Vector3(ScaleMultiplier, ScaleMultiplier, 0.0f);
-		Rigidbody2D[] RigidbodysArray = GetComponentsInChildren<Rigidbody2D>();
-		foreach(Rigidbody2D RBody in RigidbodysArray)
+		TypeRBMasses = (float[])OriginalRBMasses.Clone();
+		for(int i=0;i<RigidbodiesArray.Length;i++)
 		{
-			if(RBody.tag != "Weapon")
+			if(RigidbodiesArray[i].tag != "Weapon")
 			{
-				RBody.mass *= ScaleMultiplier * 0.9f;
+				TypeRBMasses[i] *= ScaleMultiplier * 0.9f;
+				RigidbodiesArray[i].mass = TypeRBMasses[i];
 			}
 		}
 
@@ -383,7 +385,7 @@ public class Enemy : MonoBehaviour
 		
 		for(int i=0;i<RigidbodiesArray.Length;i++)
 		{
-			RigidbodiesArray[i].mass = OriginalRBMasses[i] * percentage;
+			RigidbodiesArray[i].mass = TypeRBMasses[i] * percentage;
 		}
 		
 		while(Time.time < (StartTime + seconds))
@@ -393,7 +395,7 @@ public class Enemy : MonoBehaviour
 
 		for(int i=0;i<RigidbodiesArray.Length;i++)
 		{
-			RigidbodiesArray[i].mass = OriginalRBMasses[i];
+			RigidbodiesArray[i].mass = TypeRBMasses[i];
 		}
 
 		MassLowered = false;

@@ -141,6 +141,7 @@ public class GameMaster : MonoBehaviour {
     private bool LowPerformanceSettingsOn;
 
     private bool RoundAlreadyWon;
+    private bool MissionEndStarted;
 
     void Awake()
     {
@@ -590,7 +591,7 @@ public class GameMaster : MonoBehaviour {
                 }
 
             }
-            else // Normal Win/Lose Conditions
+            else if (!MissionEndStarted) // Normal Win/Lose Conditions
             {
                 if (GameMode == "1p" && PlayerOneIsDead && !VictoryConditionsMet)
                 {
@@ -736,6 +737,7 @@ public class GameMaster : MonoBehaviour {
                 }
                 if (MissionFailed || VictoryConditionsMet)
                 {
+                    MissionEndStarted = true;
                     StartCoroutine(WaitAndEndLevel(3.0f));
                 }
             }

@@ -655,6 +655,9 @@ public class MainMenu : MonoBehaviour {
 					AllAudioSourcesAnywhere[i].volume = 1f;
 				}
 			}
+			if(!MusicOn){
+				MenuMusic.volume = 0;
+			}
 		}else{
 			SoundFXOnOffButton.text = "OFF";
 			SoundFXOnOffButton.color = SwitchInactiveColor1;
@@ -1115,7 +1118,7 @@ public class MainMenu : MonoBehaviour {
 		
 		PlayerPrefs.SetString("GameMode", "2p");
 
-		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length - 1);
+		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length);
 
 		ChosenLevel = LevelArraysInfo.LAI.GetVSLevelOptionsMemberByIndex(RandID);
 		
@@ -1146,7 +1149,7 @@ public class MainMenu : MonoBehaviour {
 		
 		PlayerPrefs.SetString("GameMode", "1p");
 
-		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length - 1);
+		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length);
 
 		ChosenLevel = LevelArraysInfo.LAI.GetVSLevelOptionsMemberByIndex(RandID);
 		
@@ -1177,7 +1180,7 @@ public class MainMenu : MonoBehaviour {
 		
 		PlayerPrefs.SetString("GameMode", "2p");
 		
-		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length - 1);
+		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length);
 		
 		ChosenLevel = LevelArraysInfo.LAI.GetVSLevelOptionsMemberByIndex(RandID);
 		
@@ -1208,7 +1211,7 @@ public class MainMenu : MonoBehaviour {
 		
 		PlayerPrefs.SetString("GameMode", "1p");
 		
-		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length - 1);
+		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length);
 		
 		ChosenLevel = LevelArraysInfo.LAI.GetVSLevelOptionsMemberByIndex(RandID);
 		
@@ -1237,7 +1240,7 @@ public class MainMenu : MonoBehaviour {
 
 	public void StartVSGame(){
 
-		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length - 1);
+		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length);
 
 		ChosenLevel = LevelArraysInfo.LAI.GetVSLevelOptionsMemberByIndex(RandID);
 
@@ -1290,7 +1293,7 @@ public class MainMenu : MonoBehaviour {
 
 	public void StartVSGameSinglePlayer(){
 		
-		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length - 1);
+		int RandID = UnityEngine.Random.Range(0, LevelArraysInfo.LAI.GetVSLevelOptions().Length);
 		
 		ChosenLevel = LevelArraysInfo.LAI.GetVSLevelOptionsMemberByIndex(RandID);
 		

@@ -95,6 +95,7 @@ public class MissionBriefing : MonoBehaviour {
 
     public void SetNewMissionBriefing(int currentLevel, int currentMission, int currentMissionType)
     {
+        Level = currentLevel;
         //Defeat all opponent
         if (currentMissionType == 1)
         {

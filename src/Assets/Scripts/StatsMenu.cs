@@ -61,7 +61,7 @@ public class StatsMenu : MonoBehaviour
 
         string retVal = string.Format("{0:D2}:{1:D2}:{2:D2}",
 
-                        t.Hours,
+                        (int)t.TotalHours,
                         t.Minutes,
                         t.Seconds);
 

@@ -683,7 +683,7 @@ public class WieldedWeapon : MonoBehaviour
 
   private IEnumerator EmitElectrixplosionParticles(Vector2 pointOfContact, float multiplier = 1f, float seconds = 0.3f)
   {
-    ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].transform.position = new Vector3(pointOfContact.x, pointOfContact.y, ExplosionParticleSystems[ExplosionParticleSystemsIndex].transform.position.z);
+    ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].transform.position = new Vector3(pointOfContact.x, pointOfContact.y, ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].transform.position.z);
     ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].gravityModifier = 0f;
     ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].startSize = multiplier;
     ElectrixplosionParticleSystems[ElectrixplosionParticleSystemsIndex].enableEmission = true;

@@ -66,6 +66,12 @@ public class CampaignOutro : MonoBehaviour {
         ThirdToAppear.SetActive(true);
         CanUseEsc = true;
 
+        while (Time.time < StartTime + SecondsBeforeFourthObject) {
+            yield return null;
+        }
+
+        FourthToAppear.SetActive(true);
+
     }
 
     private IEnumerator TypeText (string textToWrite, tk2dTextMesh textMesh) {

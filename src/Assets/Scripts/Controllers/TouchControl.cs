@@ -593,7 +593,7 @@ public class TouchControl : MonoBehaviour
 					
 				}
 				
-				if(Input.GetButtonDown("Swing Right (Player 2)") && !Hero2Script.GetIsDead())
+				if(Input.GetButtonDown("Swing Right (Player 2)") && !Hero2Script.GetIsDead() && !GameMaster.GM.GetGameSupposedToBePaused())
 				{
 					if(Hero2Script.GetWeaponWieldedByHeroScript().GetAngVelDirectionMultiplier() > 0)
 					{
@@ -622,7 +622,7 @@ public class TouchControl : MonoBehaviour
 					P2LeftButtonPressed = false;
 				}
 				
-				if(Input.GetButtonUp("Swing Right (Player 2)") && !Hero2Script.GetIsDead())
+				if(Input.GetButtonUp("Swing Right (Player 2)") && !Hero2Script.GetIsDead() && !GameMaster.GM.GetGameSupposedToBePaused())
 				{
 					if(!P2LeftButtonPressed)
 					{

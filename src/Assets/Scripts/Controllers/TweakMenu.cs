@@ -7,7 +7,7 @@ public class TweakMenu : MonoBehaviour
 	public tk2dTextMesh WeaponRotOutput;
 	public float WeaponRotMax = 1000.00f;
 
-	bool InGameMenuActive = true;
+	bool InGameMenuActive = false;
 
 	void Start () 
 	{
@@ -38,5 +38,6 @@ public class TweakMenu : MonoBehaviour
 		InGameMenuActive = true;
 		GameMaster.GM.PauseGame();
 		WeaponRotationSpeedSlider.enabled = true;
+		WeaponRotationSpeedSlider.gameObject.GetComponent<Renderer>().enabled = true;
 	}
 }

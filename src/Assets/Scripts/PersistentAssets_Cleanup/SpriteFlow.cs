@@ -33,7 +33,8 @@ public class SpriteFlow : MonoBehaviour
     {
         for (int currentSpriteObject = 0; currentSpriteObject <= SpriteObjects.Count - 1; currentSpriteObject++)
         {
-            SpriteObjects[currentSpriteObject].GetComponent<Rigidbody>().velocity = MoveDirection[currentSpriteObject];
+            if (SpritesActivated[currentSpriteObject])
+                SpriteObjects[currentSpriteObject].GetComponent<Rigidbody>().velocity = MoveDirection[currentSpriteObject];
         }
     }
     

@@ -10,7 +10,7 @@ public class TiltControl : MonoBehaviour
 	
 	}
 
-    void FixedUpdate()
+    void Update()
     {
         TestGravity();
     }

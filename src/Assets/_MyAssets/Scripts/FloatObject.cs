@@ -54,7 +54,7 @@ public class FloatObject : MonoBehaviour {
 			
 			if(YDisplacement > 0){
 				
-				Vector3 FinalForce = -Physics.gravity * (YDisplacement - GetComponent<Rigidbody2D>().velocity.y * BounceDamp) * (((GetComponent<Rigidbody2D>().mass / 2)) / (Stability + 1));
+				Vector3 FinalForce = -Physics2D.gravity * (YDisplacement - GetComponent<Rigidbody2D>().velocity.y * BounceDamp) * (((GetComponent<Rigidbody2D>().mass / 2)) / (Stability + 1));
 				
 			GetComponent<Rigidbody2D>().AddForceAtPosition(FinalForce, PointInWorld);
 			}

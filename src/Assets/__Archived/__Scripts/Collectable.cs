@@ -73,9 +73,9 @@ public class Collectable : MonoBehaviour {
             }
         }
 
-        if (objectName.Contains("Small")) {
+        if (!IncreasesGold && objectName.Contains("Small")) {
             ContainedValue = PropertiesScript.GetCollectableSmallValue();
-        } else if (objectName.Contains("Big")) {
+        } else if (!IncreasesGold && objectName.Contains("Big")) {
             ContainedValue = PropertiesScript.GetCollectableBigValue();
         }
 
