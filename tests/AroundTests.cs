@@ -43,6 +43,22 @@ namespace CloudKnights.Tests
         }
 
         [Fact]
+        public void CameraShakesAsHardAsTheBlowAndSettlesBack()
+        {
+            var s = new Session().Mission(14).Do("wait 2");
+            Vector3 origin = Camera.main.transform.position;
+            s.Do("velocity Boss1/Axe 15 10", "contact Boss1/Axe Hero");
+            float shake = 0;
+            for (int frame = 0; frame < 20; frame++)
+            {
+                s.Do("wait 0.01");
+                shake = System.Math.Max(shake, (Camera.main.transform.position - origin).magnitude);
+            }
+            Assert.True(shake > 0.05f);
+            Assert.Equal(0, Camera.main.transform.rotation.z);
+        }
+
+        [Fact]
         public void MusicPlaysOnAcrossRestartsDipsOnHitsAndStopsAtTheEnd()
         {
             var s = new Session().Mission(0);
@@ -73,6 +89,7 @@ namespace CloudKnights.Tests
             Assert.False(look.FireParticles.enableEmission);
             Assert.False(look.PeacefulParticles.enableEmission);
             Assert.Equal(0.4f, look.OminousSprites[0].color.a, 2);
+            Assert.Equal(Vector3.zero, GameObject.Find("GoldFlowSprite").GetComponent<Rigidbody>().velocity);
             s = new Session().Mission(0);
             look = Object.FindObjectOfType<FireLevelObjects>();
             Assert.True(look.PeacefulParticles.enableEmission);
@@ -100,6 +117,8 @@ namespace CloudKnights.Tests
             Assert.Equal("CampaignOutro", Application.loadedLevelName);
             s.Do("wait 8");
             Assert.EndsWith("PRESS ESC TO RETURN TO THE MENU", s.Screen("CAMPAIGN OUTRO"));
+            s.Do("wait 1");
+            Assert.EndsWith("THANK YOU FOR PLAYING!", s.Screen("CAMPAIGN OUTRO"));
             s.Do("Escape");
             Assert.NotNull(s.Screen("MAIN MENU"));
             Assert.True(PlayerPrefsX.GetBool("CampaignOutroAlreadySeen"));
@@ -124,14 +143,23 @@ namespace CloudKnights.Tests
         public void DeveloperAidsTweakTheWeaponShowTheFramesAndTiltGravity()
         {
             var s = new Session(developerAids: true).Mission(0).Do("drag WeaponRotationSlider 0.5");
-            Assert.Equal(500, Session.Get<Hero>("Hero").GetWeaponWieldedByHeroScript().GetRotationForce());
-            Assert.Contains("WEAPON ROTATION FORCE: 500", s.Screen("DEVELOPER AIDS"));
+            WieldedWeapon weapon = Session.Get<Hero>("Hero").GetWeaponWieldedByHeroScript();
+            Assert.NotEqual(500, weapon.GetRotationForce());
             Assert.Contains("FPS: 60.00 FPS", s.Screen("DEVELOPER AIDS"));
             Vector2 gravity = Physics2D.gravity;
+            Rigidbody2D rock = Session.Get<Rigidbody2D>("FloatingRock");
             s.Do("UpArrow");
             Assert.NotEqual(gravity, Physics2D.gravity);
+            Vector2 velocity = rock.velocity;
+            s.Do("wait 0.1");
+            Assert.Equal(-Physics2D.gravity.normalized.x, (rock.velocity - velocity).normalized.x, 3);
             s.Do("click TWEAK");
             Assert.True(GameMaster.GM.GetGameSupposedToBePaused());
+            Assert.Equal(500, weapon.GetRotationForce());
+            Assert.Contains("WEAPON ROTATION FORCE: 500", s.Screen("DEVELOPER AIDS"));
+            gravity = Physics2D.gravity;
+            s.Do("UpArrow");
+            Assert.NotEqual(gravity, Physics2D.gravity);
         }
     }
 }

@@ -69,6 +69,9 @@ namespace CloudKnights.Tests
             s.Do("Return", "Return", "Return", "wait 4", "Pause Game", "Escape", "Escape", "Escape", "DownArrow", "DownArrow", "Return");
             Assert.Equal("MUSIC: OFF | SOUND FX: OFF | BACK | TWO BUTTON CONTROLS: OFF | ONE HAND CONTROLS: RIGHT", s.Screen("SETTINGS").Replace("> ", ""));
             Assert.Equal(0, Camera.main.GetComponent<AudioSource>().volume);
+            s.Do("click SOUND FX", "Return");
+            Assert.StartsWith("MUSIC: OFF | SOUND FX: ON", s.Screen("SETTINGS").Replace("> ", ""));
+            Assert.Equal(0, Camera.main.GetComponent<AudioSource>().volume);
         }
 
         [Fact]
@@ -144,7 +147,16 @@ namespace CloudKnights.Tests
                          s.Screen("DUEL OPTIONS"));
             s.Do("click RANDOMIZE WEAPONS", "click COLLECTABLE LOOT", "click ONE HEAD SHOT KILLS", "click POINTS TO WIN");
             Assert.StartsWith("RANDOMIZE WEAPONS: ON | COLLECTABLE LOOT: ON | ONE HEAD SHOT KILLS: ON | POINTS TO WIN: 5 |", s.Screen("DUEL OPTIONS"));
-            s.Do("click POINTS TO WIN", "click POINTS TO WIN", "click POINTS TO WIN", "click START DUEL");
+            s.Do("click POINTS TO WIN", "click POINTS TO WIN", "click POINTS TO WIN");
+            MainMenu menu = Object.FindObjectOfType<MainMenu>();
+            var levels = new System.Collections.Generic.HashSet<int>();
+            for (int i = 0; i < 40; i++)
+            {
+                menu.StartVSGame();
+                levels.Add(PlayerPrefs.GetInt("CurrentLevel"));
+            }
+            Assert.Contains(12, levels);
+            s.Do("click START DUEL");
             Assert.Equal("vs", GameMaster.GM.GetGameMode());
             Assert.Equal(5, GameMaster.GM.GetPointsNeededToWin());
             Assert.True(GameMaster.GM.GetOneHeadShotKillsActive());
@@ -158,9 +170,9 @@ namespace CloudKnights.Tests
         {
             var s = new Session();
             PlayerPrefs.SetInt("TotalKills", 12);
-            PlayerPrefs.SetString("TimePlayed", "3725");
+            PlayerPrefs.SetString("TimePlayed", "90125");
             s.Menu().Do("click STATS");
-            Assert.StartsWith("XP: 0 | KILLS: 12 | DEATHS: 0 | VICTORIES: 0 | DEFEATS: 0 | TIME PLAYED: 01:02:05", s.Screen("STATS"));
+            Assert.StartsWith("XP: 0 | KILLS: 12 | DEATHS: 0 | VICTORIES: 0 | DEFEATS: 0 | TIME PLAYED: 25:02:05", s.Screen("STATS"));
             Assert.True(PlayerPrefs.HasKey("TotalDefeats"));
         }
 

@@ -126,6 +126,7 @@ namespace CloudKnights.Tests
             Enemy first = Skeleton();
             Assert.Single(Object.FindObjectsOfType<Enemy>());
             Assert.InRange(first.transform.position.x, -8, 8);
+            Assert.Equal(3 * 0.9f, first.GetComponent<Rigidbody2D>().mass, 3);
             Assert.Equal(first.transform.position.x >= -3 ? 1 : -1, first.GetWeaponWieldedByEnemyScript().GetAngVelDirectionMultiplier());
             s.Do("velocity Hero/Scimitar 15 10", "contact Hero/Scimitar Skeleton", "wait 6");
             Assert.Equal(2, Object.FindObjectsOfType<Enemy>().Length);
@@ -271,10 +272,11 @@ namespace CloudKnights.Tests
         public void VictoryUnlocksTheNextLevelKeepsTheScoreAndAnnouncesANewWeapon()
         {
             var s = new Session().Mission(1).Do("velocity Hero/Scimitar 15 10", "contact Hero/Scimitar Skeleton", "wait 6", "contact Hero/Scimitar Skeleton",
-                                                 "wait 6", "contact Hero/Scimitar Skeleton", "contact Hero/Scimitar Skeleton#2", "wait 4");
+                                                 "wait 6", "contact Hero/Scimitar Skeleton", "contact Hero/Scimitar Skeleton#2", "move Hero 0 -11", "wait 4");
             Assert.Equal(3, PlayerPrefs.GetInt("LastLevelUnlocked"));
             Assert.Equal(ScoreUI.SUI.GetScoreDuringLevel(), PlayerPrefs.GetInt("HighScoreLevel1"));
             Assert.Equal(1, PlayerPrefs.GetInt("TotalVictories"));
+            Assert.Equal(1, PlayerPrefs.GetInt("MissionsAccomplished"));
             Assert.True(PlayerPrefsX.GetBool("NewWeaponMessageVisible"));
             s.Do("Return", "Return");
             Assert.Equal(2, GameMaster.GM.GetCurrentLevelIndex());
@@ -325,6 +327,9 @@ namespace CloudKnights.Tests
             Assert.True(GameMaster.GM.GetGameStarted());
             Assert.Equal("HP 100% MANA 0%", s.Screen("PURPLE KNIGHT"));
             Assert.Equal("Scimitar", HeroWeapon("Hero2").name);
+            s.Do("Pause Game", "hold Swing Right (Player 2)");
+            Assert.False(HeroWeapon("Hero2").GetIsSwinging());
+            s.Do("release Swing Right (Player 2)", "Pause Game");
             s.Do("move Hero 0 -11", "wait 4");
             Assert.Null(s.Screen("DEFEAT"));
             Assert.False(GameMaster.GM.GetMissionFailed());
