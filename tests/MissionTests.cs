@@ -208,6 +208,8 @@ namespace CloudKnights.Tests
         {
             var s = new Session().Mission(2);
             string weapon = "Skeleton/" + Skeleton().GetWeaponWieldedByEnemyScript().name;
+            s.Do("velocity " + weapon + " 15 10", "contact " + weapon + " PinkKnight", "wait 0.6");
+            Assert.NotEqual("HP 100%", s.Screen("PINK KNIGHT"));
             for (int i = 0; i < 3; i++) s.Do("velocity " + weapon + " 15 10", "contact " + weapon + " PinkKnight/Head", "wait 0.6");
             Assert.True(GameMaster.GM.GetPinkKnightIsDead());
             Assert.Equal("HP 0%", s.Screen("PINK KNIGHT"));

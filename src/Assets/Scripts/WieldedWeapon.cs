@@ -865,7 +865,7 @@ public class WieldedWeapon : MonoBehaviour
       WeaponAudioScript.PlayWeaponOnWoodSound();
       StartCoroutine(EmitShatterParticles(Other.contacts[0].point));
     }
-    if (Other.collider.tag == "Breakable" || Other.collider.tag == "Enemy" || Other.collider.tag == "Weapon" || Other.collider.tag == "Player" || Other.collider.tag == "Player2" || Other.collider.tag == "Head" || Other.collider.tag == "Boot")
+    if (Other.collider.tag == "Breakable" || Other.collider.tag == "Enemy" || Other.collider.tag == "Weapon" || Other.collider.tag == "Player" || Other.collider.tag == "Player2" || Other.collider.tag == "Head" || Other.collider.tag == "Boot" || Other.collider.tag == "PinkKnight")
     {
       dmg = GetComponent<Rigidbody2D>().velocity.sqrMagnitude;
       if (dmg < 50f)
